@@ -1,0 +1,16 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class Controller : MonoBehaviour
+{
+	private Moga_Input Input;
+
+	public void  Start()
+	{
+		DontDestroyOnLoad(this.gameObject);
+		Input = (Moga_Input)gameObject.GetComponent(typeof(Moga_Input));
+		Moga_Input.RegisterMogaController();
+	}
+}
