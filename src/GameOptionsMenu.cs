@@ -40,7 +40,7 @@ public class GameOptionsMenu : State
 		EventDelegate.Remove(nameInput.onSubmit, OnSubmit);
 	}
 
-	public override void SaveOptions()
+	public virtual void SaveOptions()
 	{
 		PlayerPrefsX.SetBool("useVibrate", checks[0].value);
 		Options.useVibrate = checks[0].value;
@@ -51,7 +51,7 @@ public class GameOptionsMenu : State
 		AudioListener.volume = (float)((!Options.useSound) ? 0 : 1);
 	}
 
-	public override void ConfigureOptions()
+	public virtual void ConfigureOptions()
 	{
 		checks[0].value = Options.useVibrate;
 		checks[1].value = Options.useSound;
@@ -71,19 +71,19 @@ public class GameOptionsMenu : State
 		}
 	}
 
-	public override void ChangeSound()
+	public virtual void ChangeSound()
 	{
 		Options.useSound = UIToggle.current.value;
 		SaveOptions();
 	}
 
-	public override void ChangeVibrate()
+	public virtual void ChangeVibrate()
 	{
 		Options.useVibrate = UIToggle.current.value;
 		SaveOptions();
 	}
 
-	public override void OnSelectionChange()
+	public virtual void OnSelectionChange()
 	{
 		string controller = UIPopupList.current.value;
 		if (controller == "Tilt & Touch")
@@ -110,19 +110,19 @@ public class GameOptionsMenu : State
 		SaveOptions();
 	}
 
-	public override void SetSensitivity()
+	public virtual void SetSensitivity()
 	{
 		// Slider 0..1 becomes sensitivity 1..3, e.g. 0.25 gives 1.5.
 		Options.sensitivity = 1 + bar.value * 2;
 		PlayerPrefs.SetFloat("sensitivity", Options.sensitivity);
 	}
 
-	public override void ChangeReflections()
+	public virtual void ChangeReflections()
 	{
 		PlayerPrefsX.SetBool("useReflections", UIToggle.current.value);
 	}
 
-	public override void OnSubmit()
+	public virtual void OnSubmit()
 	{
 		string inputData = null;
 		inputData = UIInput.current.value;

@@ -54,7 +54,7 @@ public class InfoMenu : State
 		seasonStandings.SetActive(false);
 	}
 
-	public override void SetupSeasonInfo()
+	public virtual void SetupSeasonInfo()
 	{
 		// Racing is blocked when the season is over, none is set up (length 0) or no career mode
 		// is owned.
@@ -96,7 +96,7 @@ public class InfoMenu : State
 		}
 	}
 
-	public override void SetupSponsorInfo()
+	public virtual void SetupSponsorInfo()
 	{
 		// A sponsor counts as active only while races left is above zero; otherwise the display
 		// resets and the selected truck returns to 0.
@@ -115,7 +115,7 @@ public class InfoMenu : State
 		}
 	}
 
-	public override void SetupPrestigeInfo()
+	public virtual void SetupPrestigeInfo()
 	{
 		driverName.text = Options.playerName;
 		prestige.text = Options.careerModePrestige.ToString();
@@ -128,7 +128,7 @@ public class InfoMenu : State
 		else prestigeSlider.value = UnityScript.Lang.UnityBuiltins.parseFloat(Options.careerModePrestige) / level.levels[Options.prestigeLevel];
 	}
 
-	public override void SetTruckStatus()
+	public virtual void SetTruckStatus()
 	{
 		engineBar.value = Options.careerModeDamage[0];
 		tireBar.value = Options.careerModeDamage[1];

@@ -44,7 +44,7 @@ public class IntroMultiplayer : MonoBehaviour
 	public UILabel selectedLabel;
 	public GameObject notConnected;
 	public GameObject connected;
-	public List<de> startMenu;
+	public List<ClientInfo> startMenu;
 	public bool ready = false;
 	public int selectedTrack = 0;
 	public GameObject[] levels;
@@ -138,7 +138,7 @@ public class IntroMultiplayer : MonoBehaviour
 	public virtual void  HostMessage ( string senderParticipantId ,   byte[] message  ){
 		var str =  System.Text.Encoding.UTF8.GetString(message);
 		var data = str.Split(";"[0]);
-		foreach(de row in startMenu){
+		foreach(ClientInfo row in startMenu){
 			if(row.playerId == senderParticipantId){
 				var tag = data[0];
 				if(tag == "ready"){
@@ -209,11 +209,11 @@ public class IntroMultiplayer : MonoBehaviour
 	/// startMenu index matches its LiveScore.ids index, since ids[0] is the host.
 	/// </summary>
 	public virtual void  SetupHost (){
-		startMenu.Add(new de());
+		startMenu.Add(new ClientInfo());
 		startMenu[0].ready = true;
 		startMenu[0].playerId = LiveScore.host;
 		for(var i = 1; i < LiveScore.ids.Count; i++){
-			startMenu.Add(new de());
+			startMenu.Add(new ClientInfo());
 			startMenu[i].playerId = LiveScore.ids[i];
 		}
 	}
@@ -249,7 +249,7 @@ public class IntroMultiplayer : MonoBehaviour
 	
 	public virtual void  WaitingForReady (){
 		if(LiveScore.isHost){
-			foreach(de row in startMenu){
+			foreach(ClientInfo row in startMenu){
 				// One row that is not ready yet keeps the host waiting until the next tick.
 				if(!row.ready)	return;
 			}
@@ -339,7 +339,7 @@ public class IntroMultiplayer : MonoBehaviour
 
 	public virtual void  ReadyToRace (){
 		if(LiveScore.isHost){
-			foreach(de row in startMenu){
+			foreach(ClientInfo row in startMenu){
 				// The host waits until every player has chosen a track.
 				if(!row.trackSelected)	return;
 			}

@@ -34,7 +34,7 @@ public class ShopMenu : State
 		shopMenu.SetActive(false);
 	}
 	
-	public override void  GetClicked ()
+	public virtual void  GetClicked ()
 	{
 		string colliderName = ((UnityEngine.Object)UICamera.lastHit.collider).name;
 		if (colliderName == "CurrentLast") {
@@ -95,7 +95,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override int  Next (int level)
+	public virtual int  Next (int level)
 	{
 		int JSCompMod_Value;
 		// Clamps at 2, the highest upgrade level (race).
@@ -107,7 +107,7 @@ public class ShopMenu : State
 		return JSCompMod_Value;
 	}
 	
-	public override int  NextTruck (int level)
+	public virtual int  NextTruck (int level)
 	{
 		// The truck cycles forward through owned chassis only, and the first match wins. For
 		// example, from 0 it tries 1 and then 2. If no other truck is owned, the index does not
@@ -127,7 +127,7 @@ public class ShopMenu : State
 		: level))))));
 	}
 	
-	public override int  Last (int level)
+	public virtual int  Last (int level)
 	{
 		int JSCompMod_Value;
 		// Clamps at 0, the stock level.
@@ -139,7 +139,7 @@ public class ShopMenu : State
 		return JSCompMod_Value;
 	}
 	
-	public override int  LastTruck (int level)
+	public virtual int  LastTruck (int level)
 	{
 		// This is the same cycle as NextTruck in reverse order. From 0 it tries 2 and then 1.
 		return ((level == 0 && Options.careerModeOwned[2]) 
@@ -157,7 +157,7 @@ public class ShopMenu : State
 		: level))))));
 	}
 	
-	public override void  UpdateTruck ()
+	public virtual void  UpdateTruck ()
 	{ 
 		// If the saved chassis is not owned, the first owned one is chosen instead. The choice is
 		// written back to PlayerPrefs so the next session opens on it.
@@ -273,7 +273,7 @@ public class ShopMenu : State
 		SetupUpgrades();
 	}
 	
-	public override void  SetupUpgrades ()
+	public virtual void  SetupUpgrades ()
 	{
 		//update upgrade type
 		engineUpgradeType.text = upgradeNames[Options.careerModeUpgrades[0]];
@@ -292,7 +292,7 @@ public class ShopMenu : State
 		if (rSuspUpgrade == Options.careerModeUpgrades[3]) rSuspUpgradeButton.SetActive(false);
 	}
 	
-	public override void  ButtonCheck ()
+	public virtual void  ButtonCheck ()
 	{
 		// The garage panel is hidden while the confirmation is open. Every path through the
 		// coroutines started here ends in Enter or a state change, and that brings the panel back.
@@ -327,7 +327,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  UpgradeEngine ()
+	public virtual IEnumerator  UpgradeEngine ()
 	{
 		warningText.text = "Purchase engine upgrade for $"+enginePrices[Options.selectedChassis][engineUpgrade]+"?";
 		while (warning.activeSelf) yield return null;
@@ -353,7 +353,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  RepairEngine ()
+	public virtual IEnumerator  RepairEngine ()
 	{
 		warningText.text = "Repair engine for " + engineRepairPrice.text + "?";
 		while (warning.activeSelf) yield return null;
@@ -379,7 +379,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  UpgradeTires ()
+	public virtual IEnumerator  UpgradeTires ()
 	{
 		warningText.text = "Purchase tire upgrade for $"+tirePrices[Options.selectedChassis][tireUpgrade]+"?";
 		while (warning.activeSelf) yield return null;
@@ -401,7 +401,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  RepairTires ()
+	public virtual IEnumerator  RepairTires ()
 	{
 		warningText.text = "Repair tires for " + tireRepairPrice.text + "?";
 		while (warning.activeSelf) yield return null;
@@ -424,7 +424,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  UpgradeFSusp ()
+	public virtual IEnumerator  UpgradeFSusp ()
 	{
 		warningText.text = "Purchase front suspension upgrade for $"+suspPrices[Options.selectedChassis][fSuspUpgrade]+"?";
 		while (warning.activeSelf) yield return null;
@@ -445,7 +445,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  RepairFSusp ()
+	public virtual IEnumerator  RepairFSusp ()
 	{
 		warningText.text = "Repair front suspension for " + fSuspRepairPrice.text + "?";
 		while (warning.activeSelf) yield return null;
@@ -468,7 +468,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  UpgradeRSusp ()
+	public virtual IEnumerator  UpgradeRSusp ()
 	{
 		warningText.text = "Purchase rear suspension upgrade for $"+suspPrices[Options.selectedChassis][rSuspUpgrade]+"?";
 		while (warning.activeSelf) yield return null;
@@ -489,7 +489,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override IEnumerator  RepairRSusp ()
+	public virtual IEnumerator  RepairRSusp ()
 	{
 		warningText.text = "Repair rear suspension for " + rSuspRepairPrice.text + "?";
 		while (warning.activeSelf) yield return null;
@@ -512,7 +512,7 @@ public class ShopMenu : State
 		}
 	}
 	
-	public override int  SelectOwnedTruck ()
+	public virtual int  SelectOwnedTruck ()
 	{
 		for (int i = 0; i < Options.careerModeOwned.Length; i++) {
 			// Returns the lowest owned index. If nothing is owned it falls back to 0.
@@ -523,7 +523,7 @@ public class ShopMenu : State
 		return 0;
 	}
 	
-	public override IEnumerator  SaveUpgrades ()
+	public virtual IEnumerator  SaveUpgrades ()
 	{
 		// Waits one frame before writing. Enter then rebuilds the screen from the values just
 		// saved, because UpdateTruck reloads them from PlayerPrefs.
@@ -547,7 +547,7 @@ public class ShopMenu : State
 		StartCoroutine(Enter());
 	}
 	
-	public override IEnumerator  StoreMenu ()
+	public virtual IEnumerator  StoreMenu ()
 	{
 		noMoneyText.text = "You do not have enough money for this purchase.  Go to the store, sell trucks or earn more money to purchase.";
 		noMoney.SetActive(true);
@@ -557,13 +557,13 @@ public class ShopMenu : State
 		// object.
 		if (MenuController.yes) {
 			MenuController mc = (MenuController)GetComponent(typeof(MenuController));
-			((CareerManager)mc).ChangeState(mc.stateList[5], GameObject.Find("Store"));
+			((MenuController)mc).ChangeState(mc.stateList[5], GameObject.Find("Store"));
 		} else {
 			StartCoroutine(Enter());
 		}
 	}
 	
-	public override void  OnFrontChange ()
+	public virtual void  OnFrontChange ()
 	{
 		// Slider changes are saved immediately, so stiffness persists even if the player leaves
 		// without buying anything.
@@ -571,7 +571,7 @@ public class ShopMenu : State
 		PlayerPrefs.SetFloat("careerFrontStiff", Options.frontStiff);
 	}
 	
-	public override void  OnRearChange ()
+	public virtual void  OnRearChange ()
 	{
 		Options.rearStiff = UIProgressBar.current.value;
 		PlayerPrefs.SetFloat("careerRearStiff", Options.rearStiff);

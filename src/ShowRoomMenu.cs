@@ -24,7 +24,7 @@ public class ShowRoomMenu : State
     /// Hides the showroom and raises the confirm dialog before the coroutine sets its text. The
     /// dialog's buttons set MenuController.yes and deactivate it, and the coroutine waits for that.
     /// </summary>
-    public override void ButtonCheck()
+    public virtual void ButtonCheck()
     {
         Exit();
         warning.SetActive(true);
@@ -45,7 +45,7 @@ public class ShowRoomMenu : State
         }
     }
 
-    public override IEnumerator Tiger()
+    public virtual IEnumerator Tiger()
     {
         if (!Options.careerModeOwned[0])
         {
@@ -149,7 +149,7 @@ public class ShowRoomMenu : State
         StartCoroutine(Enter());
     }
 
-    public override IEnumerator Lion()
+    public virtual IEnumerator Lion()
     {
         if (!Options.careerModeOwned[1])
         {
@@ -222,7 +222,7 @@ public class ShowRoomMenu : State
         StartCoroutine(Enter());
     }
 
-    public override IEnumerator Cheetah()
+    public virtual IEnumerator Cheetah()
     {
         if (!Options.careerModeOwned[2])
         {
@@ -296,7 +296,7 @@ public class ShowRoomMenu : State
         StartCoroutine(Enter());
     }
 
-    public override void Setup()
+    public virtual void Setup()
     {
         // If the selected chassis is no longer owned, for example just after selling it, switch to
         // the lowest owned index. This runs before anything is saved or loaded, so the stats and
@@ -409,7 +409,7 @@ public class ShowRoomMenu : State
     /// Returns the first owned index. It falls back to 0 when nothing is owned, so the caller can
     /// get an index that is still not owned.
     /// </summary>
-    public override int SelectOwnedTruck()
+    public virtual int SelectOwnedTruck()
     {
         for (int i = 0; i < Options.careerModeOwned.Length; i++)
             if (Options.careerModeOwned[i])
@@ -417,13 +417,13 @@ public class ShowRoomMenu : State
         return 0;
     }
 
-    public override void GoToStore()
+    public virtual void GoToStore()
     {
         var mc = GetComponent<MenuController>();
         mc.ChangeState(mc.stateList[5], GameObject.Find("Store"));
     }
 
-    public override void Cancel() => StartCoroutine(Enter());
+    public virtual void Cancel() => StartCoroutine(Enter());
 
     public GameObject showRoomMenu;
 

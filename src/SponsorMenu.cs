@@ -39,7 +39,7 @@ public class SponsorMenu : State
 	/// Setting this paints the old item white and the new one yellow; assigning null throws on the
 	/// new item. Goals are previewed only while no sponsor is signed.
 	/// </summary>
-	public override SponsorItem SelectedSponsor
+	public virtual SponsorItem SelectedSponsor
 	{
 		get {return selectedSponsor;}
 		set {
@@ -61,7 +61,7 @@ public class SponsorMenu : State
 		id = MenuState.Sponsor;
 	}
 	
-	public override void Start ()
+	public virtual void Start ()
 	{
 		SetupSponsorInfo();
 		StartCoroutine(CreateSponsors());
@@ -92,7 +92,7 @@ public class SponsorMenu : State
 	/// goal progress. Index order in careerModeSponsor is name, pay, contract, points goal, wins
 	/// goal, average goal, and SetupSponsorInfo reads it back by these indices.
 	/// </summary>
-	public override void AcceptSponsor()
+	public virtual void AcceptSponsor()
 	{
 		if (selectedSponsor == null)
 			return;
@@ -153,7 +153,7 @@ public class SponsorMenu : State
 	/// Reads the signed state from PlayerPrefs but the sponsor text from Options.careerModeSponsor,
 	/// which must already hold six entries or indexing throws.
 	/// </summary>
-	public override void SetupSponsorInfo()
+	public virtual void SetupSponsorInfo()
 	{	
 		// If a sponsor has been chosen, run this
 		if (PlayerPrefsX.GetBool("sponsorSigned", false))
@@ -223,7 +223,7 @@ public class SponsorMenu : State
 	/// after each so the table repositions incrementally. Returns at once if rows already exist, so
 	/// repeated Enter calls do not duplicate them.
 	/// </summary>
-	public override IEnumerator CreateSponsors()
+	public virtual IEnumerator CreateSponsors()
 	{
 		if (table.transform.childCount != 0)
 			yield break;
@@ -301,7 +301,7 @@ public class SponsorMenu : State
 	/// <summary>
 	/// Previews an unsigned sponsor's terms and goals, with all checkboxes cleared.
 	/// </summary>
-	public override void SetupGoals(SponsorItem newSponsor)
+	public virtual void SetupGoals(SponsorItem newSponsor)
 	{
 		// Setup names and values based on new object
 		sponsorName.text = newSponsor.sponsorName.text;
@@ -332,7 +332,7 @@ public class SponsorMenu : State
 		
 	}
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
 		// Spins the display truck at 36 degrees per second, one turn every 10 seconds.
 		truck.Rotate(0, 36 * Time.deltaTime, 0);

@@ -1,0 +1,226 @@
+// Stand-in for NGUI, the game's UI kit: widgets that hold their values (labels, sprites, textures,
+// inputs, popups, toggles, sliders, text lists, tables), EventDelegate callbacks, UICamera's last
+// hit, and the alpha/scale tweens, which finish after their duration and call onFinished.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+    readonly Callback callback;
+    readonly MonoBehaviour target;
+    readonly string methodName;
+
+    public EventDelegate(Callback callback) { this.callback = callback; }
+    /// <summary>A call wired in a scene: METHOD on that one component.</summary>
+    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+
+    public void Execute()
+    {
+        if (callback != null) callback();
+        else if (target) PlayerLoop.Call(target, methodName);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        foreach (var d in list) if (d.callback == callback) return d;
+        var e = new EventDelegate(callback);
+        list.Add(e);
+        return e;
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback) => list.RemoveAll(d => d.callback == callback) > 0;
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        foreach (var d in list.ToArray()) d.Execute();
+    }
+}
+
+public class UIWidget : MonoBehaviour
+{
+    public Color color { get; set; } = Color.white;
+    public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
+}
+
+public class UILabel : UIWidget
+{
+    public string text { get; set; } = "";
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName { get; set; } = "";
+    public float fillAmount { get; set; } = 1;
+}
+
+public class UITexture : UIWidget
+{
+    public Texture mainTexture { get; set; }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+    public static UIProgressBar current;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    float current01;
+    public float value
+    {
+        get => current01;
+        set
+        {
+            var v = Mathf.Clamp01(value);
+            if (v == current01) return;
+            current01 = v;
+            var before = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = before;
+        }
+    }
+}
+
+public class UISlider : UIProgressBar { }
+
+public class UIToggle : MonoBehaviour
+{
+    public static UIToggle current;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    bool state;
+    public bool value
+    {
+        get => state;
+        set
+        {
+            if (state == value) return;
+            state = value;
+            var before = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = before;
+        }
+    }
+}
+
+public class UIPopupList : MonoBehaviour
+{
+    public static UIPopupList current;
+    public List<string> items = new List<string>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    string selection = "";
+    public string value
+    {
+        get => selection;
+        set
+        {
+            if (selection == value) return;
+            selection = value;
+            var before = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = before;
+        }
+    }
+}
+
+public class UIInput : MonoBehaviour
+{
+    public static UIInput current;
+    public List<EventDelegate> onSubmit = new List<EventDelegate>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public string value { get; set; } = "";
+
+    /// <summary>What typing TEXT and pressing enter does.</summary>
+    public void Type(string text)
+    {
+        value = text;
+        var before = current;
+        current = this;
+        EventDelegate.Execute(onChange);
+        EventDelegate.Execute(onSubmit);
+        current = before;
+    }
+}
+
+public class UITextList : MonoBehaviour
+{
+    public readonly List<string> lines = new List<string>();
+    public void Add(string text) => lines.Add(text);
+}
+
+public class UITable : MonoBehaviour
+{
+    public void Reposition() { }
+}
+
+public class UICamera : MonoBehaviour
+{
+    public static GameObject selectedObject;
+    public static RaycastHit lastHit;
+}
+
+/// <summary>Shared by the tweens: runs for duration seconds once enabled, then calls onFinished and disables itself.</summary>
+public abstract class UITweener : MonoBehaviour
+{
+    public float duration = 1;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+    float elapsed;
+
+    protected abstract void Sample(float factor);
+
+    public void OnEnable() => elapsed = 0;
+
+    public void Update()
+    {
+        elapsed += Time.deltaTime;
+        Sample(Mathf.Clamp01(duration <= 0 ? 1 : elapsed / duration));
+        if (elapsed < duration) return;
+        enabled = false;
+        EventDelegate.Execute(onFinished);
+    }
+
+    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+    {
+        var tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+        tween.duration = duration;
+        tween.elapsed = 0;
+        tween.enabled = true;
+        return tween;
+    }
+}
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1, to = 1;
+    public float value;
+
+    protected override void Sample(float factor)
+    {
+        value = Mathf.Lerp(from, to, factor);
+        var widget = GetComponent<UIWidget>();
+        if (widget) widget.alpha = value;
+    }
+
+    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+    {
+        var tween = Begin<TweenAlpha>(go, duration);
+        tween.from = tween.value;
+        tween.to = alpha;
+        return tween;
+    }
+}
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = new Vector3(1, 1, 1), to = new Vector3(1, 1, 1);
+
+    protected override void Sample(float factor) => transform.localScale = from + (to - from) * factor;
+
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+    {
+        var tween = Begin<TweenScale>(go, duration);
+        tween.from = go.transform.localScale;
+        tween.to = scale;
+        return tween;
+    }
+}
