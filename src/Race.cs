@@ -6,16 +6,10 @@ using System.Xml.Serialization;
 [System.Serializable]
 public class Race {
 	
-	[XmlArrayItem("raceName")]
 	public string raceName;
-	[XmlArrayItem("pay")]
 	public int pay;
-	[XmlArrayItem("type")]
 	public string type;
-	[XmlArrayItem("trackNumber")]
 	public int trackNumber;
-	[XmlArrayItem("prestige")]
 	public int prestige;
-	[XmlArrayItem("entryFee")]
 	public int entryFee;
 }

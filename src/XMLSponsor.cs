@@ -53,33 +53,18 @@ public class XMLSponsor {
 /// </summary>
 [System.Serializable]
 public class Sponsor{
-	
-	[XmlArrayItem("name")]
 	public string name;
-	[XmlArrayItem("minPrestige")]
 	public float minPrestige;
-	[XmlArrayItem("maxPrestige")]
 	public float maxPrestige;
-	[XmlArrayItem("minPay")]
 	public int minPay;
-	[XmlArrayItem("maxPay")]
 	public int maxPay;
-	[XmlArrayItem("minRace")]
 	public int minRace;
-	[XmlArrayItem("maxRace")]
 	public int maxRace;
-	[XmlArrayItem("difficulity")]
 	public int difficulity;
-	[XmlArrayItem("truckBody")]
 	public int truckBody;
-	[XmlArrayItem("truckPaint")]
 	public int truckPaint;
-	[XmlArrayItem("rimColor")]
 	public int rimColor;
-	[XmlArrayItem("pointGoal")]
 	public int pointGoal;
-	[XmlArrayItem("winGoal")]
 	public int winGoal;
-	[XmlArrayItem("avgGoal")]
 	public float avgGoal;
 }

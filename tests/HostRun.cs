@@ -1,0 +1,47 @@
+// Runs the host start as the player does: a fresh process, commands on standard input, its own
+// data folder (GAME_DATA_PATH); returns what it printed.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class HostRun
+{
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+
+    public string Run(string commands, string scene = null)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll") + (scene == null ? "" : " " + scene))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        start.Environment["GAME_DATA_PATH"] = DataPath;
+        start.Environment.Remove("GAME_SERVER_URL");
+        foreach (var e in Env) start.Environment[e.Key] = e.Value;
+        using var process = Process.Start(start);
+        var error = process.StandardError.ReadToEndAsync();
+        process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+        process.StandardInput.Close();
+        var output = process.StandardOutput.ReadToEnd();
+        Assert.True(process.WaitForExit(120000), "host did not exit");
+        Assert.Equal("", error.Result);
+        Assert.DoesNotContain("error:", output);
+        return output;
+    }
+
+    /// <summary>A saved value of the run, as the stand-in's PlayerPrefs file holds it.</summary>
+    public string Pref(string key)
+    {
+        foreach (var line in File.ReadAllLines(Path.Combine(DataPath, "PlayerPrefs.txt")))
+        {
+            var p = line.Split('\t');
+            if (p[0] == key) return p[2].Replace('\u001f', ',');
+        }
+        return null;
+    }
+}
