@@ -63,8 +63,8 @@ public static class Program
 
     static readonly Dictionary<string, int> argCount = new Dictionary<string, int>
     {
-        ["send"] = 4, ["click"] = 3, ["input"] = 3, ["select"] = 3, ["toggle"] = 3, ["slide"] = 3, ["trigger"] = 3,
-        ["collide"] = 4, ["set"] = 5, ["axis"] = 3, ["message"] = 3, ["gui"] = 2,
+        ["send"] = 4, ["click"] = 4, ["input"] = 3, ["select"] = 3, ["toggle"] = 3, ["slide"] = 3, ["trigger"] = 3,
+        ["collide"] = 4, ["set"] = 5, ["axis"] = 3, ["message"] = 3, ["gui"] = 2, ["activate"] = 3,
     };
 
     public static void Execute(string line, TextWriter output)
@@ -83,8 +83,7 @@ public static class Program
                 {
                     var collider = Object(w[1]);
                     UICamera.lastHit = new RaycastHit { collider = (Collider)collider.GetComponent(typeof(Collider)) ?? collider.AddComponent<Collider>() };
-                    var call = w[2].Split(' ');
-                    Send(call[0], call[1], collider);
+                    Send(w[2], w[3], collider);
                     break;
                 }
             case "press":
@@ -130,6 +129,9 @@ public static class Program
                 break;
             case "show":
                 Show(output);
+                break;
+            case "activate":
+                Object(w[1]).SetActive(w.Length < 3 || bool.Parse(w[2]));
                 break;
             case "load":
                 PlayerLoop.LoadScene(w[1]);

@@ -34,10 +34,20 @@ public sealed class HostRun
         return output;
     }
 
+    /// <summary>Saved values the player has before the run: "key type value" (type i, f or s).</summary>
+    public HostRun Seed(params string[] prefs)
+    {
+        Directory.CreateDirectory(DataPath);
+        File.AppendAllLines(Path.Combine(DataPath, "PlayerPrefs.txt"), Array.ConvertAll(prefs, p => p.Replace(' ', '\t')));
+        return this;
+    }
+
     /// <summary>A saved value of the run, as the stand-in's PlayerPrefs file holds it.</summary>
     public string Pref(string key)
     {
-        foreach (var line in File.ReadAllLines(Path.Combine(DataPath, "PlayerPrefs.txt")))
+        var file = Path.Combine(DataPath, "PlayerPrefs.txt");
+        if (!File.Exists(file)) return null;
+        foreach (var line in File.ReadAllLines(file))
         {
             var p = line.Split('\t');
             if (p[0] == key) return p[2].Replace('\u001f', ',');

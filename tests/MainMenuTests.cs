@@ -1,0 +1,49 @@
+using Xunit;
+
+public class MainMenuTests
+{
+    const string ToMain = "frames 200; send Intro Single; frames 3; ";
+
+    [Fact]
+    public void ABodyBoughtWithPointsIsOwnedAfterARestart()
+    {
+        var host = new HostRun().Seed("points i 600");
+        var output = host.Run(ToMain + "activate \"Truck Menu\"; send \"Truck Menu\" NextBody; send \"Truck Menu\" SetBody; frames 2; send 3dCam Yes; frames 2; show");
+        Assert.Contains("UI Root (2D)/Points: 100", output);
+        Assert.Equal("1,1,0,0,0", host.Pref("ownedBodies"));
+        Assert.Contains("UI Root (2D)/Points: 100", host.Run(ToMain + "show"));
+        Assert.Equal("1", host.Pref("selectedBody"));
+    }
+
+    [Fact]
+    public void TooFewPointsShowNoPointsAndBuyNothing()
+    {
+        var host = new HostRun().Seed("points i 99");
+        var output = host.Run(ToMain + "activate \"Truck Menu\"; send \"Truck Menu\" NextTruck; send \"Truck Menu\" SetTruck; frames 2; send 3dCam Yes; frames 2; show");
+        Assert.Contains("panel: UI Root (2D)/No Points", output);
+        Assert.Contains("UI Root (2D)/Points: 99", output);
+    }
+
+    [Fact]
+    public void LevelsOpenOneByOneAndPastAmateurOnlyWithTheFullVersion()
+    {
+        var output = new HostRun().Run(ToMain + "show; send \"UI Root (2D)\" LevelLeft; show; select \"Level Type\" Semi-Pro; show");
+        var parts = output.Split("scene: Main");
+        Assert.DoesNotContain("Locked", parts[1]);
+        Assert.Contains("levelText: Race 10", parts[2]);
+        Assert.Contains("panel: UI Root (2D)/Locked", parts[2]);
+        Assert.DoesNotContain("Buy Full", parts[2]);
+        Assert.Contains("panel: UI Root (2D)/Buy Full", parts[3]);
+    }
+
+    [Fact]
+    public void StorePurchasesComeBackUnpaid()
+    {
+        var host = new HostRun();
+        var output = host.Run(ToMain + "send Store InitBilling 1000_points; frames 3; send \"UI Root (2D)\" InitBilling full_version; frames 3; show");
+        Assert.Contains("Billing: 1000_points not paid", output);
+        Assert.Contains("Billing: full_version not paid", output);
+        Assert.Contains("UI Root (2D)/Points: 0", output);
+        Assert.Null(host.Pref("fullVersion"));
+    }
+}
