@@ -28,7 +28,7 @@ public static class Program
             if (line.Length == 0 || line.StartsWith("#")) continue;
             if (line == "exit") break;
             try { Execute(line, output); }
-            catch (Exception e) { output.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message); }
+            catch (Exception e) { output.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) output.WriteLine(e); }
         }
     }
 

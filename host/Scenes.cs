@@ -61,11 +61,11 @@ public static partial class Scenes
         screen.ownsAll = Panel("Owns All", root);
         Label("Question", screen.ownsAll, "Use everything you own in this career?");
         Button("Yes", screen.ownsAll); Button("No", screen.ownsAll);
-        screen.assignPickups = Blank<Texture>(6, "Pickup");
-        screen.assignFull = Blank<Texture>(6, "Full");
-        screen.assignJeep = Blank<Texture>(6, "Jeep");
-        screen.assign57 = Blank<Texture>(6, "57");
-        screen.assign50Fd = Blank<Texture>(6, "50Fd");
+        screen.assignPickups = Blank<Texture>(10, "Pickup");
+        screen.assignFull = Blank<Texture>(10, "Full");
+        screen.assignJeep = Blank<Texture>(10, "Jeep");
+        screen.assign57 = Blank<Texture>(10, "57");
+        screen.assign50Fd = Blank<Texture>(10, "50Fd");
         screen.initializer = Prefab(Obj("Init"));
         Add<Initializer>(screen.initializer);
 

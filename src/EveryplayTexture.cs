@@ -9,6 +9,7 @@ public class EveryplayTexture : MonoBehaviour
 	
 	public void Start()
 	{
+		Everyplay.ThumbnailReadyAtFilePath += ThumbnailReady;
 		if (!Everyplay.IsSupported() || !Initializer.recordingSupported)
 			gameObject.SetActive(false);
 	}

@@ -12,6 +12,19 @@ public class TruckBuilder : MonoBehaviour {
 
 	private RaceControl rc;
 
+	/// <summary>
+	/// Dresses the player's truck from the saved body, paint and rim colour, as TruckBuilderCPU
+	/// dresses the CPU, and finds the scene's RaceControl.
+	/// </summary>
+	public void Start()
+	{
+		rc = (RaceControl)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(RaceControl));
+		bodies[Options.selectedBody].SetActive(true);
+		trucks = Options.truckPaint[Options.selectedBody];
+		myMat.SetTexture("_MainTex", trucks[Options.selectedTruck]);
+		rims.color = Options.rimColor;
+	}
+
 	public void Pause()
 	{
 		// Pausing is blocked after a win, and while time is stopped with the menu hidden.
