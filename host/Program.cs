@@ -64,7 +64,7 @@ public static class Program
     static readonly Dictionary<string, int> argCount = new Dictionary<string, int>
     {
         ["send"] = 4, ["click"] = 4, ["input"] = 3, ["select"] = 3, ["toggle"] = 3, ["slide"] = 3, ["trigger"] = 3,
-        ["collide"] = 4, ["set"] = 5, ["axis"] = 3, ["message"] = 3, ["gui"] = 2, ["activate"] = 3,
+        ["collide"] = 4, ["set"] = 5, ["get"] = 4, ["axis"] = 3, ["message"] = 3, ["gui"] = 2, ["activate"] = 3,
     };
 
     public static void Execute(string line, TextWriter output)
@@ -117,6 +117,9 @@ public static class Program
                 }
             case "set":
                 Set(Object(w[1]), w[2], w[3], w[4]);
+                break;
+            case "get":
+                output.WriteLine(w[1] + " " + w[2] + "." + w[3] + " = " + Get(Object(w[1]), w[2], w[3]));
                 break;
             case "tilt":
                 Moga_Input.acceleration = new Vector3(Parse<float>(w[1]), 0, 0);
@@ -224,6 +227,15 @@ public static class Program
         if (prop != null) { prop.SetValue(c, Value(prop.PropertyType, text)); return; }
         var field = c.GetType().GetField(member, flags) ?? throw new ArgumentException(component + " has no " + member);
         field.SetValue(c, Value(field.FieldType, text));
+    }
+
+    static object Get(GameObject go, string component, string member)
+    {
+        var c = go.GetComponents(typeof(Component)).FirstOrDefault(x => x.GetType().Name == component) ?? throw new ArgumentException(go.name + " has no " + component);
+        var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        var prop = c.GetType().GetProperty(member, flags);
+        var value = prop != null ? prop.GetValue(c) : (c.GetType().GetField(member, flags) ?? throw new ArgumentException(component + " has no " + member)).GetValue(c);
+        return value is System.Collections.IEnumerable e && !(value is string) ? string.Join(",", e.Cast<object>()) : value;
     }
 
     public static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;

@@ -42,6 +42,10 @@ public sealed class HostRun
         return this;
     }
 
+    /// <summary>A saved PlayerPrefsX array: its values, comma-separated.</summary>
+    public HostRun SeedArray(string key, string values) =>
+        Seed(key + " s " + values.Replace(',', '\u001f'), key + "#n i " + values.Split(',').Length);
+
     /// <summary>A saved value of the run, as the stand-in's PlayerPrefs file holds it.</summary>
     public string Pref(string key)
     {
