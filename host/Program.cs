@@ -177,7 +177,8 @@ public static class Program
     /// <summary>An active object by name or path; else any object in the scene of that name.</summary>
     public static GameObject Object(string name)
     {
-        var go = GameObject.Find(name) ?? PlayerLoop.SceneObjects.FirstOrDefault(g => g.name == name || Path(g) == name);
+        var go = GameObject.Find(name) ?? PlayerLoop.SceneObjects.Where(g => g.name == name || Path(g).EndsWith("/" + name))
+            .OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         return go ?? throw new ArgumentException("no object " + name);
     }
 

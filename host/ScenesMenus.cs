@@ -69,5 +69,88 @@ public static partial class Scenes
         Fill(creator, creator.gameObject);
     }
 
-    static void CareerScene() { }
+    /// <summary>The career hub: MenuController with its states (in MenuState order) on one object, the dialogs and the sponsor rows.</summary>
+    static void CareerScene()
+    {
+        var root = Obj("UI Root (2D)");
+        Add<Camera>(Obj("Main Camera")).gameObject.tag = "MainCamera";
+        var mcObj = Obj("MenuController", root);
+        var mc = Add<MenuController>(mcObj);
+        var info = Add<InfoMenu>(mcObj);
+        var sponsor = Add<SponsorMenu>(mcObj);
+        var shop = Add<ShopMenu>(mcObj);
+        var showRoom = Add<ShowRoomMenu>(mcObj);
+        var seasons = Add<SeasonOptionsMenu>(mcObj);
+        var store = Add<StoreMenu>(mcObj);
+        var stats = Add<StatMenu>(mcObj);
+        var options = Add<GameOptionsMenu>(mcObj);
+        mc.stateList = new State[] { info, sponsor, shop, showRoom, seasons, store, stats, options };
+        var tabs = Obj("Tabs", root);
+        foreach (var state in System.Enum.GetNames(typeof(MenuState))) Button(state, tabs);
+
+        var warning = Panel("Warning", root);
+        var noMoney = Panel("No Money", root);
+        foreach (var dialog in new[] { warning, noMoney }) { Button("Yes", dialog); Button("No", dialog); }
+        mc.dialogs = new[] { warning, noMoney };
+        mc.helpMenu = Panel("Help", root);
+        mc.helpLabel = Label("Help Text", mc.helpMenu);
+        Button("OK", mc.helpMenu);
+        mc.cashLabel = Label("Cash", root);
+        mc.loading = Panel("Loading", root);
+        var raceButton = Button("Go To Track", root, false);
+
+        shop.warning = showRoom.warning = warning;
+        shop.warningText = showRoom.warningText = Label("Warning Text", warning);
+        shop.warningSprite = showRoom.warningSprite = Add<UISprite>(warning);
+        shop.noMoney = showRoom.noMoney = noMoney;
+        shop.noMoneyText = showRoom.noMoneyText = Label("No Money Text", noMoney);
+        shop.cashLabel = showRoom.cashLabel = mc.cashLabel;
+        info.raceButton = showRoom.raceButton = raceButton;
+
+        info.driverMenu = Panel("Info Menu", root);
+        Fill(info, info.driverMenu);
+        shop.shopMenu = Panel("Shop Menu", root);
+        Fill(shop, shop.shopMenu);
+        foreach (var b in new[] { "CurrentLast", "CurrentNext", "EngineLast", "EngineNext", "TiresLast", "TiresNext", "FSuspLast", "FSuspNext", "RSuspLast", "RSuspNext" })
+            Button(b, shop.shopMenu);
+        foreach (var b in new[] { "EngineUpgrade", "TiresUpgrade", "FSuspUpgrade", "RSuspUpgrade", "EngineRepair", "TiresRepair", "FSuspRepair", "RSuspRepair" })
+            Button(b, shop.shopMenu);
+        Wire(shop.fSuspStiffness.onChange, shop, "OnFrontChange");
+        Wire(shop.rSuspStiffness.onChange, shop, "OnRearChange");
+        showRoom.showRoomMenu = Panel("Show Room Menu", root);
+        Fill(showRoom, showRoom.showRoomMenu);
+        foreach (var b in new[] { "TigerBuySell", "LionBuySell", "CheetahBuySell" }) Button(b, showRoom.showRoomMenu);
+        seasons.seasonMenu = Panel("Season Menu", root);
+        Fill(seasons, seasons.seasonMenu);
+        foreach (var b in new[] { "LastSeason", "NextSeason" }) Button(b, seasons.seasonMenu);
+        stats.statMenu = Panel("Stats Menu", root);
+        Fill(stats, stats.statMenu);
+        store.storeMenu = Panel("Store Menu", root);
+        Fill(store, store.storeMenu);
+        var listener = Add<PurchaseListener>(store.storeMenu);
+        listener.mLab = Child<UITextList>("Store Log", store.storeMenu);
+        listener.mPointsLabel = Label("Points", store.storeMenu);
+        options.gameOptionsMenu = Panel("Game Options Menu", root);
+        Fill(options, options.gameOptionsMenu, 2);
+        options.controlType.items.AddRange(new[] { "Tilt & Touch", "Touch", "Controller" });
+        Wire(options.bar.onChange, options, "SetSensitivity");
+
+        sponsor.truckCam = Add<Camera>(Obj("Truck Cam", root));
+        sponsor.nameTex = Blank<Texture>(15, "Sponsor");
+        sponsor.sponsorMenu = Panel("Sponsor Menu", root);
+        sponsor.table = Child<UITable>("Sponsor Table", sponsor.sponsorMenu);
+        var row = Prefab(Obj("Sponsor Row"));
+        Add<Collider>(row);
+        var item = Add<SponsorItem>(row);
+        item.background = Obj("Background", row);
+        Add<UISprite>(item.background);
+        item.sponsorTex = Child<UITexture>("Logo", row, false);
+        item.sponsorName = Child<UILabel>("Name", row, false);
+        item.interest = Child<UISlider>("Interest", row);
+        item.pay = Label("Pay", row);
+        item.contractLength = Label("Contract", row);
+        item.difficulity = Label("Difficulty", row);
+        sponsor.sponsorPrefab = row;
+        Fill(sponsor, sponsor.sponsorMenu);
+    }
 }
