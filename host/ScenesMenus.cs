@@ -76,6 +76,7 @@ public static partial class Scenes
         Add<Camera>(Obj("Main Camera")).gameObject.tag = "MainCamera";
         var mcObj = Obj("MenuController", root);
         var mc = Add<MenuController>(mcObj);
+        Add<AudioSource>(mcObj);
         var info = Add<InfoMenu>(mcObj);
         var sponsor = Add<SponsorMenu>(mcObj);
         var shop = Add<ShopMenu>(mcObj);
@@ -97,7 +98,8 @@ public static partial class Scenes
         Button("OK", mc.helpMenu);
         mc.cashLabel = Label("Cash", root);
         mc.loading = Panel("Loading", root);
-        var raceButton = Button("Go To Track", root, false);
+        var raceButton = Panel("Go To Track", root);
+        Add<Collider>(raceButton);
 
         shop.warning = showRoom.warning = warning;
         shop.warningText = showRoom.warningText = Label("Warning Text", warning);
@@ -131,7 +133,10 @@ public static partial class Scenes
         listener.mLab = Child<UITextList>("Store Log", store.storeMenu);
         listener.mPointsLabel = Label("Points", store.storeMenu);
         options.gameOptionsMenu = Panel("Game Options Menu", root);
-        Fill(options, options.gameOptionsMenu, 2);
+        options.checks = new[] { "Vibrate", "Sound", "Reflections" }.Select(n => Child<UIToggle>(n, options.gameOptionsMenu)).ToArray();
+        options.controlType = Child<UIPopupList>("Control Type", options.gameOptionsMenu);
+        Fill(options, options.gameOptionsMenu);
+        Wire(options.checks[2].onChange, options, "ChangeReflections");
         options.controlType.items.AddRange(new[] { "Tilt & Touch", "Touch", "Controller" });
         Wire(options.bar.onChange, options, "SetSensitivity");
 
