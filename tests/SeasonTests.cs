@@ -1,0 +1,46 @@
+using System.Linq;
+using Xunit;
+
+public class SeasonTests
+{
+    const string ToMain = "frames 200; send Intro Single; frames 3; ";
+    const string Editor = "activate \"Season Editor\"; send \"Season Editor\" AddMenu; ";
+    static string Add(string city, string prize) => $"input addCity \"{city}\"; input addPrize {prize}; send \"Season Editor\" AddEvent; ";
+
+    [Fact]
+    public void ACustomSeasonIsMadeKeptAndItsFirstEventRacedAndPaid()
+    {
+        var host = new HostRun();
+        host.Run(ToMain + Editor + "send \"Season Editor\" LevelRight; " + Add("Dallas, TX", "20") + "select \"Editor Level Type\" Semi-Pro; "
+            + Add("Denver, CO", "30") + Add("Austin, TX", "40")
+            + "send \"Season Editor\" EditEvent; send \"Season Editor\" EventRight; input editCity \"Boise, ID\"; send \"Season Editor\" AddEvent; "
+            + "send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent");
+        var output = host.Run(ToMain + "send Season Select Custom1; show; send Season Race; frames 320; "
+            + "trigger \"Truck 1\" Finish; trigger \"Truck 1\" Check1; trigger \"Truck 1\" Check2; trigger \"Truck 1\" Finish; frames 305; send \"Main Camera\" Menu; frames 3; show");
+        Assert.Contains("Season/Schedule: 1. Boise, ID  Race  Level 11  Prize 30", output);
+        Assert.Contains("Season/Schedule: 2. Austin, TX  Race  Level 11  Prize 40", output);
+        Assert.DoesNotContain("Dallas", output);
+        Assert.Contains("Season/Next Event: Next: 2. Austin, TX", output);
+        Assert.Equal("1", host.Pref("points"));
+    }
+
+    [Fact]
+    public void PrizesAreCappedLevelsWrapWithinTheirTypeAndASeasonHoldsFifteenEvents()
+    {
+        var host = new HostRun();
+        var output = host.Run(ToMain + Editor + Add("A", "80") + Add("B", "many") + "select \"Editor Level Type\" Pro; send \"Season Editor\" LevelLeft; "
+            + string.Concat(Enumerable.Range(0, 13).Select(i => Add("C" + i, "10"))) + "show");
+        Assert.StartsWith("A,50,FreeStyle,B,25,", host.Pref("Custom1"));
+        Assert.EndsWith(",54", host.Pref("Custom1Info"));
+        Assert.Equal(15, host.Pref("Custom1Info").Split(',').Length);
+        Assert.Contains("panel: UI Root (2D)/Season Editor/Custom Main", output);
+    }
+
+    [Fact]
+    public void ABuiltInSeasonShowsItsSchedule()
+    {
+        var output = new HostRun().Run(ToMain + "send Season Select Short1; show");
+        Assert.Contains("Season/Schedule: 1. Dallas, TX  Race  Level 2  Prize 1000", output);
+        Assert.Contains("Season/Schedule: 3. Orlando, FL  Race  Level 4  Prize 3000", output);
+    }
+}
