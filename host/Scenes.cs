@@ -70,7 +70,7 @@ public static partial class Scenes
         Add<Initializer>(screen.initializer);
 
         screen.multiplayer = Panel("Multiplayer Menu", root);
-        var multi = Add<IntroMultiplayer>(Obj("Multiplayer", root));
+        var multi = Add<IntroMultiplayer>(Obj("Lobby", root));
         multi.multiplayerMenu = screen.multiplayer;
         foreach (var b in new[] { "Freestyle", "Invite", "Inbox", "Back" }) Button(b, screen.multiplayer);
         multi.startMenu = new List<ClientInfo>();

@@ -283,7 +283,8 @@ public static partial class Scenes
             live.playerNames = Enumerable.Range(0, 8).Select(i => Label("Player" + i, live.gameObject)).ToArray();
             live.scoreLabels = Enumerable.Range(0, 8).Select(i => Label("PlayerScore" + i, live.gameObject)).ToArray();
             live.loading = Panel("Loading", ui);
-            live.nextButton = Button("Next", ui, false);
+            live.nextButton = Panel("Next Button", ui);
+            Add<Collider>(live.nextButton);
             Button("Intro", ui);
         }
     }

@@ -167,11 +167,9 @@ public class LiveScore: MonoBehaviour
 		if ( isHost ) {
 			CancelInvoke( "ShowScore" );
 			while ( !finished ) {
-				foreach ( PlayerData p in playerInfo ) {
-					if ( !p.finished ) {
-						yield return null;
-						continue;
-					}
+				if ( playerInfo.Exists( p => !p.finished ) ) {
+					yield return null;
+					continue;
 				}
 				playerInfo.Sort( ScoreSort );
 				

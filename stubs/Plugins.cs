@@ -114,7 +114,6 @@ public class GPGMultiplayer
         minPlayers = minAutoMatchPlayers;
         inRoom = true;
         participants.Clear();
-        participants.Add(new GPGMultiplayerParticipant { participantId = localId, displayName = localId });
     }
     /// <summary>A participant joins the room (what the service does when a match is found).</summary>
     public static void Join(string id) => participants.Add(new GPGMultiplayerParticipant { participantId = id, displayName = id });
