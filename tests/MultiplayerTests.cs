@@ -11,17 +11,17 @@ public class MultiplayerTests
         var output = new HostRun().Run(Room("p1", "p2", "p3") + "show; message p2 ready;True; message p3 ready;True; frames 60; "
             + "click 5 Lobby SelectTrack; send Lobby SetTrack; message p2 trackNumber;True;3; message p3 trackNumber;True;99; frames 60; show; "
             + "message p3 trackNumber;True;7; frames 60; "
-            + "message p2 ready;True; message p3 ready;True; frames 60; message p2 hostName;Ann; message p2 score;40; message p3 score;70; frames 6000; "
+            + "message p2 ready;True; message p3 ready;True; frames 60; message p2 hostName;Ann; message p2 score;40; message p3 score;70; frames 6300; "
             + "message p2 finished;True; frames 5; show; room leave p3; frames 5; show; send \"Live Score\" Intro; frames 3; show");
         var screens = output.Split("scene: ");
         Assert.Contains("statusLabel: Host", screens[1]);
         Assert.DoesNotContain("gotoTrack", screens[1]);
         Assert.Contains("sent to all: gotoTrack;", output);
-        Assert.Contains("Live Score/Player0: p3\n", screens[4].Replace("\r", ""));
-        Assert.Contains("Live Score/PlayerScore1: 40.0", screens[4]);
-        Assert.DoesNotContain("Next Button", screens[4]);
-        Assert.Contains("panel: UI Root (2D)/Next Button", screens[5]);
-        Assert.StartsWith("IntroScene", screens[6]);
+        Assert.Contains("Live Score/Player0: p3\n", screens[3].Replace("\r", ""));
+        Assert.Contains("Live Score/PlayerScore1: 40.0", screens[3]);
+        Assert.DoesNotContain("Next Button", screens[3]);
+        Assert.Contains("panel: UI Root (2D)/Next Button", screens[4]);
+        Assert.StartsWith("IntroScene", screens[5]);
     }
 
     [Fact]
