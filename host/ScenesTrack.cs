@@ -213,6 +213,9 @@ public static partial class Scenes
         timer.finishMenu = Panel("Finish Menu", ui);
         Button("Next", timer.finishMenu);
         Fill(timer, ui);
+        var thumbnail = Obj("Everyplay Thumbnail", ui);
+        Add<MeshRenderer>(thumbnail);
+        Add<EveryplayTexture>(thumbnail);
 
         var cams = Cameras(ui);
         Obj("Spawn");

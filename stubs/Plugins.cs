@@ -31,8 +31,8 @@ public class Everyplay : MonoBehaviour
     public static bool IsRecording() => recording;
     public static bool IsPaused() => paused;
     public static void StartRecording() { recording = supported; paused = false; Debug.Log("Everyplay recording"); }
-    public static void PauseRecording() => paused = recording;
-    public static void ResumeRecording() => paused = false;
+    public static void PauseRecording() { paused = recording; Debug.Log("Everyplay paused"); }
+    public static void ResumeRecording() { paused = false; Debug.Log("Everyplay resumed"); }
     public static void TakeThumbnail()
     {
         if (!recording) return;
@@ -42,7 +42,7 @@ public class Everyplay : MonoBehaviour
     public static void SetLowMemoryDevice(bool state) { }
     public static void LoadThumbnailFromFilePath(string filePath, ThumbnailLoadReadyDelegate successCallback, ThumbnailLoadFailedDelegate failureCallback)
     {
-        if (thumbnails > 0) successCallback(new Texture2D { name = filePath });
+        if (thumbnails > 0) { Debug.Log("Everyplay thumbnail loaded: " + filePath); successCallback(new Texture2D { name = filePath }); }
         else failureCallback("no thumbnail at " + filePath);
     }
 }
