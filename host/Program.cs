@@ -26,7 +26,7 @@ public static class Program
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            if (line == "exit") break;
+            if (line == "exit" || Application.quit) break;
             try { Execute(line, output); }
             catch (Exception e) { output.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) output.WriteLine(e); }
         }

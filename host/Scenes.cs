@@ -31,6 +31,7 @@ public static partial class Scenes
         foreach (var b in new[] { "Single", "Career", "Multiplayer", "Quit", "Facebook" }) Button(b, screen.mainObj);
         screen.signIn = Button("Sign In", screen.mainObj);
         screen.signOut = Button("Sign Out", screen.mainObj, false);
+        screen.signIn.tag = screen.signOut.tag = PanelTag;
 
         // The logo fades in, its tween is removed, and the Initializer fades it out with the
         // second tween, whose end opens the main menu.

@@ -21,7 +21,6 @@ public static partial class Scenes
         Button("Yes", main.question); Button("No", main.question);
 
         var tracks = Add<TrackMenu>(root);
-        Add<PurchaseTrack>(root);
         tracks.levels = LevelPreviews();
         tracks.levelType = Child<UIPopupList>("Level Type", root);
         tracks.levelType.items.AddRange(new[] { "Amateur", "Semi-Pro", "Pro" });
@@ -29,6 +28,7 @@ public static partial class Scenes
         tracks.locked = Panel("Locked", root);
         tracks.buyFull = Panel("Buy Full", root);
         Button("Buy", tracks.buyFull);
+        Add<PurchaseTrack>(tracks.buyFull);
         foreach (var b in new[] { "LevelLeft", "LevelRight", "Play" }) Button(b, root);
         Fill(tracks, root);
 

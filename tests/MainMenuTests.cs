@@ -40,10 +40,30 @@ public class MainMenuTests
     public void StorePurchasesComeBackUnpaid()
     {
         var host = new HostRun();
-        var output = host.Run(ToMain + "send Store InitBilling 1000_points; frames 3; send \"UI Root (2D)\" InitBilling full_version; frames 3; show");
+        var output = host.Run(ToMain + "send Store InitBilling 1000_points; frames 3; select \"Level Type\" Pro; send \"Buy Full\" InitBilling full_version; frames 3; show");
         Assert.Contains("Billing: 1000_points not paid", output);
         Assert.Contains("Billing: full_version not paid", output);
         Assert.Contains("UI Root (2D)/Points: 0", output);
         Assert.Null(host.Pref("fullVersion"));
+    }
+}
+
+public class PaidPurchaseTests
+{
+    [Fact]
+    public void APaidFullUpgradesPurchaseUnlocksEverythingAtOnce()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-paid-" + System.Guid.NewGuid().ToString("N")));
+        GoogleIAB.PayForTest(true);
+        var output = new System.IO.StringWriter();
+        try
+        {
+            Program.Run("IntroScene", new System.IO.StringReader("frames 200\nsend Intro Single\nframes 3\nsend Store InitBilling full_upgrades\nframes 5\nselect \"Level Type\" Pro\nshow\n"), output);
+        }
+        finally { GoogleIAB.PayForTest(false); }
+        Assert.Contains("Billing: full_upgrades paid", output.ToString());
+        Assert.DoesNotContain("Buy Full", output.ToString());
+        Assert.True(Options.fullVersion && Options.ownsAll);
+        Assert.All(Options.ownedBodies, Assert.True);
     }
 }
