@@ -40,6 +40,20 @@ public class Options
 	public static bool race;
 	public static float[] opponentLevel = new float[2];
 
+	/// <summary>
+	/// Sets the level from its TrackConfig line: 0 stadium, 1 track, 3 race flag, 4 level, 5 and 6
+	/// the opponents' range.
+	/// </summary>
+	public static void SetLevel(string[] config)
+	{
+		selectedStadium = int.Parse(config[0]);
+		selectedTrack = int.Parse(config[1]);
+		race = bool.Parse(config[3]);
+		currentLevel = int.Parse(config[4]);
+		opponentLevel[0] = float.Parse(config[5], System.Globalization.CultureInfo.InvariantCulture);
+		opponentLevel[1] = float.Parse(config[6], System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	/// <summary>The scene of the level set above: the race scene or the freestyle scene.</summary>
 	public static string TrackScene
 	{

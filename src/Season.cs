@@ -80,12 +80,7 @@ public class Season : MonoBehaviour
 		racing = seasonName;
 		eventCount = events.Count;
 		string[] config = XmlSeason.GetTrackConfig(events[Options.seasonRaceNum][3]);
-		Options.selectedStadium = int.Parse(config[0]);
-		Options.selectedTrack = int.Parse(config[1]);
-		Options.race = bool.Parse(config[3]);
-		Options.currentLevel = int.Parse(config[4]);
-		Options.opponentLevel[0] = float.Parse(config[5], System.Globalization.CultureInfo.InvariantCulture);
-		Options.opponentLevel[1] = float.Parse(config[6], System.Globalization.CultureInfo.InvariantCulture);
+		Options.SetLevel(config);
 		Options.seasonRace = true;
 		Options.careerRace = false;
 		loading.SetActive(true);

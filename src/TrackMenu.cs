@@ -82,12 +82,7 @@ public class TrackMenu : MonoBehaviour
 		string[] config = XmlSeason.GetTrackConfig(level.ToString());
 		if (currentTrack != null)
 			Destroy(currentTrack.gameObject);
-		Options.selectedStadium = int.Parse(config[0]);
-		Options.selectedTrack = int.Parse(config[1]);
-		Options.race = bool.Parse(config[3]);
-		Options.currentLevel = int.Parse(config[4]);
-		Options.opponentLevel[0] = float.Parse(config[5], System.Globalization.CultureInfo.InvariantCulture);
-		Options.opponentLevel[1] = float.Parse(config[6], System.Globalization.CultureInfo.InvariantCulture);
+		Options.SetLevel(config);
 		currentTrack = (GameObject)Instantiate(levels[Options.currentLevel], levels[Options.currentLevel].transform.position, levels[Options.currentLevel].transform.rotation);
 		LightmapData[] lightmaps = new LightmapData[1];
 		lightmaps[0] = new LightmapData();

@@ -35,6 +35,15 @@ public class EventDelegate
     {
         foreach (var d in list.ToArray()) d.Execute();
     }
+
+    /// <summary>Runs a widget's callbacks with the widget as its class's "current".</summary>
+    internal static void Notify<T>(ref T current, T sender, List<EventDelegate> list) where T : class
+    {
+        var before = current;
+        current = sender;
+        Execute(list);
+        current = before;
+    }
 }
 
 public class UIWidget : MonoBehaviour
@@ -72,10 +81,7 @@ public class UIProgressBar : MonoBehaviour
             var v = Mathf.Clamp01(value);
             if (v == current01) return;
             current01 = v;
-            var before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Notify(ref current, this, onChange);
         }
     }
 }
@@ -94,10 +100,7 @@ public class UIToggle : MonoBehaviour
         {
             if (state == value) return;
             state = value;
-            var before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Notify(ref current, this, onChange);
         }
     }
 }
@@ -115,10 +118,7 @@ public class UIPopupList : MonoBehaviour
         {
             if (selection == value) return;
             selection = value;
-            var before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Notify(ref current, this, onChange);
         }
     }
 }
@@ -134,11 +134,8 @@ public class UIInput : MonoBehaviour
     public void Type(string text)
     {
         value = text;
-        var before = current;
-        current = this;
-        EventDelegate.Execute(onChange);
-        EventDelegate.Execute(onSubmit);
-        current = before;
+        EventDelegate.Notify(ref current, this, onChange);
+        EventDelegate.Notify(ref current, this, onSubmit);
     }
 }
 

@@ -47,12 +47,10 @@ namespace UnityEngine
         public Collider collider => (Collider)owner.GetComponent(typeof(Collider));
         public AudioSource audio => (AudioSource)owner.GetComponent(typeof(AudioSource));
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag => owner.tag;
         internal override bool Alive => !destroyed && owner != null && owner.Alive;
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() where T : Component => owner.GetComponent<T>();
         public Component[] GetComponentsInChildren(Type t) => owner.GetComponentsInChildren(t);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -76,8 +74,6 @@ namespace UnityEngine
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
         public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
-        public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => PlayerLoop.CancelInvoke(this, methodName);
@@ -165,7 +161,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Send(methodName, new[] { value }, options);
         public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, new object[0], options);
-        public void SendMessage(string methodName) => Send(methodName, new object[0], SendMessageOptions.RequireReceiver);
         void Send(string methodName, object[] args, SendMessageOptions options)
         {
             bool received = false;
@@ -193,10 +188,8 @@ namespace UnityEngine
             get => rotation.eulerAngles - (parent != null ? parent.rotation.eulerAngles : Vector3.zero);
             set => rotation = Quaternion.Euler(value + (parent != null ? parent.rotation.eulerAngles : Vector3.zero));
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => scale; set => scale = value; }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * new Vector3(0, 0, 1);
         public Transform parent
         {
             get => parentTransform;
@@ -226,7 +219,6 @@ namespace UnityEngine
         public Transform FindChild(string name) => Find(name);
         public Vector3 InverseTransformPoint(Vector3 position) => Quaternion.Inverse(rotation) * (position - this.position);
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
         public void LookAt(Transform target) => rotation = Quaternion.LookRotation(target.position - position);
         public void Rotate(float xAngle, float yAngle, float zAngle) => rotation = rotation * Quaternion.Euler(new Vector3(xAngle, yAngle, zAngle));
         public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
@@ -518,7 +510,6 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static bool operator ==(Vector3 lhs, Vector3 rhs) => (lhs - rhs).magnitude < 1e-5f;
         public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
@@ -597,7 +588,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
