@@ -82,6 +82,7 @@ public static class Program
             case "click":
                 {
                     var collider = Object(w[1]);
+                    if (!collider.activeInHierarchy) throw new ArgumentException(w[1] + " is not on screen");
                     UICamera.lastHit = new RaycastHit { collider = (Collider)collider.GetComponent(typeof(Collider)) ?? collider.AddComponent<Collider>() };
                     Send(w[2], w[3], collider);
                     break;

@@ -53,6 +53,7 @@ public static partial class Scenes
         screen.newOrLoad = Panel("New Or Load", root);
         Button("New", screen.newOrLoad);
         screen.load = Button("Load", screen.newOrLoad);
+        screen.load.tag = PanelTag;
         Button("Cancel", screen.newOrLoad);
         screen.areYouSure = Panel("Are You Sure", root);
         Label("Question", screen.areYouSure, "A career exists. Start a new one?");

@@ -10,7 +10,7 @@ public static class CareerResults
 	/// <summary>Season points by place in an event of the ten season racers.</summary>
 	public static readonly int[] placePoints = { 10, 9, 8, 7, 6, 5, 4, 3, 2, 1 };
 
-	public static void Record(int finish, int field)
+	public static void Record(int finish)
 	{
 		Drive drive = (Drive)GameObject.Find("Truck 1").GetComponent(typeof(Drive));
 		drive.SaveDamage();

@@ -72,11 +72,6 @@ public class MenuController : MonoBehaviour
 		helpMenu.SetActive(false);
 	}
 
-	public virtual void Update()
-	{
-		cashLabel.text = "$" + Options.careerModeMoney;
-	}
-
 	/// <summary>
 	/// The go-to-track button: the entry fee is charged and the prepared season event is loaded
 	/// (the race scene or the freestyle scene, as its TrackConfig says).

@@ -38,7 +38,7 @@ public class OpponentScores : MonoBehaviour
 			Season.EventRaced();
 		if (Options.careerRace)
 		{
-			CareerResults.Record(finish, 4);
+			CareerResults.Record(finish);
 			yield break;
 		}
 		int earned = (int)Mathf.Round(scoring.total) * Options.doublePoints;

@@ -133,7 +133,7 @@ public class Tournament : MonoBehaviour
 		if (Options.seasonRace)
 			Season.EventRaced();
 		if (Options.careerRace)
-			CareerResults.Record(1, 2);
+			CareerResults.Record(1);
 		celebration.Celebrate();
 		finishMenu.SetActive(true);
 	}
@@ -145,7 +145,7 @@ public class Tournament : MonoBehaviour
 			if (Options.seasonRace)
 				Season.EventRaced();
 			if (Options.careerRace)
-				CareerResults.Record(2, 2);
+				CareerResults.Record(2);
 			finishMenu.SetActive(true);
 			return;
 		}

@@ -16,7 +16,7 @@ public class CareerTests
         var output = host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom; "
             + "send MenuController Tab Shop; click EngineNext MenuController:ShopMenu GetClicked; click EngineUpgrade MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
             + "click TiresRepair MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
-            + "send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; send MenuController GoToTrack; frames 3; show");
+            + "send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; click \"Go To Track\" MenuController GoToTrack; frames 3; show");
         Assert.Equal("1,0,0", host.Pref("careerModeOwned"));
         Assert.Equal("1,0,0,0", host.Pref("tigerUpgrades"));
         Assert.Equal("Short1", host.Pref("careerSeasonName"));
@@ -45,10 +45,10 @@ public class CareerTests
     public void AThreeEventSeasonIsRecordedToItsEnd()
     {
         var host = new HostRun();
-        host.Run(NewCareer + BuyTiger + SignUp + Sponsor);
-        var output = host.Run(LoadCareer + "send MenuController GoToTrack; frames 320; " + Lap + "frames 305; send \"Main Camera\" Menu; frames 3; "
-            + "send MenuController GoToTrack; frames 200; frames 6000; send \"Main Camera\" Next; frames 80; send \"Main Camera\" Menu; frames 3; "
-            + "send MenuController GoToTrack; frames 320; trigger CPU Finish; trigger CPU Check1; trigger CPU Check2; trigger CPU Finish; frames 400; send \"Main Camera\" Menu; frames 3; "
+        host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom");
+        var output = host.Run(LoadCareer + "click \"Go To Track\" MenuController GoToTrack; frames 320; " + Lap + "frames 305; send \"Main Camera\" Menu; frames 3; "
+            + "click \"Go To Track\" MenuController GoToTrack; frames 200; frames 6000; send \"Main Camera\" Next; frames 80; send \"Main Camera\" Menu; frames 3; "
+            + "click \"Go To Track\" MenuController GoToTrack; frames 320; trigger CPU Finish; trigger CPU Check1; trigger CPU Check2; trigger CPU Finish; frames 400; send \"Main Camera\" Menu; frames 3; "
             + "show; send MenuController Tab Stats; show");
         Assert.Contains("Info Menu/track: Season Ended", output);
         Assert.Contains("Stats Menu/seasons: 1", output);
