@@ -457,26 +457,33 @@ namespace UnityEngine
             foreach (var mb in live.Where(m => !m.started && m.enabled && m.Alive))
             {
                 mb.started = true;
-                Call(mb, "Start");
+                Guard(() => Call(mb, "Start"));
             }
-            if (Time.timeScale > 0) foreach (var mb in Live(live)) Call(mb, "FixedUpdate");
-            foreach (var mb in Live(live)) Call(mb, "Update");
+            if (Time.timeScale > 0) foreach (var mb in Live(live)) Guard(() => Call(mb, "FixedUpdate"));
+            foreach (var mb in Live(live)) Guard(() => Call(mb, "Update"));
             foreach (var inv in invokes.ToList())
             {
                 if (inv.time > Time.time || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.rate >= 0) invokes.Add((inv.owner, inv.method, inv.time + Math.Max(inv.rate, FixedStep), inv.rate));
-                if (inv.owner.Alive && inv.owner.gameObject.activeInHierarchy) Call(inv.owner, inv.method);
+                if (inv.owner.Alive && inv.owner.gameObject.activeInHierarchy) Guard(() => Call(inv.owner, inv.method));
             }
             foreach (var co in coroutines.ToList())
-                if (!co.done && !Waiting(co)) Advance(co);
-            foreach (var mb in Live(live)) Call(mb, "LateUpdate");
+                if (!co.done && !Waiting(co)) Guard(() => Advance(co));
+            foreach (var mb in Live(live)) Guard(() => Call(mb, "LateUpdate"));
             foreach (var d in doomed.ToList())
                 if (d.time <= Time.time) { doomed.Remove(d); DestroyNow(d.obj); }
             frameCount++;
             FrameEnded?.Invoke();
             Time.Tick();
             if (pendingLevel != null) { var l = pendingLevel; pendingLevel = null; LoadScene(l); }
+        }
+
+        /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+        static void Guard(Action call)
+        {
+            try { call(); }
+            catch (Exception e) { Debug.Log("error: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace?.Split('\n')[0]); }
         }
 
         static IEnumerable<MonoBehaviour> Live(List<MonoBehaviour> list) =>

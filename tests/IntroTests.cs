@@ -22,6 +22,7 @@ public class IntroTests
         var second = host.Run("frames 200; click Career Intro Career; show; click Load Intro Load; frames 2; show");
         Assert.Contains("panel: UI Root (2D)/New Or Load/Load", second);
         Assert.Contains("scene: Career", second);
+        Assert.Contains("UI Root (2D)/Cash: $50000", second);
     }
 }
 
