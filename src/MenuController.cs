@@ -25,13 +25,24 @@ public class MenuController : MonoBehaviour
 	{
 		cashLabel.text = "$" + Options.careerModeMoney;
 		ChangeState(stateList[(int)MenuState.Info], null);
-		// A new career starts at the first help step: buying a truck.
+		// A new career is shown the help step it has reached: buy a truck, sign up for a season,
+		// sign a sponsor (ShowRoomMenu, SeasonOptionsMenu and SponsorMenu move it on).
 		if (PlayerPrefsX.GetBool("newCareer", true))
 		{
-			helpLabel.text = "Welcome to your career!  Head to the show room and buy your first truck.";
+			if (!Options.careerModeOwned[0] && !Options.careerModeOwned[1] && !Options.careerModeOwned[2])
+				stateNum = 0;
+			else
+				stateNum = PlayerPrefs.GetInt("careerSeasonLength", 0) == 0 ? 1 : 2;
+			helpLabel.text = helpSteps[stateNum];
 			helpMenu.SetActive(true);
 		}
 	}
+
+	static readonly string[] helpSteps = {
+		"Welcome to your career!  Head to the show room and buy your first truck.",
+		"Head down to season options and sign up for your first season.",
+		"Now go to the sponsor menu and sign a sponsor."
+	};
 
 	public virtual void ChangeState(State newState, GameObject menu)
 	{

@@ -63,6 +63,8 @@ public class Tournament : MonoBehaviour
 		}
 		// The player takes the left lane in even rounds and the right lane in odd ones.
 		RaceControl.left = round % 2 == 0;
+		// The countdown waits while the bracket shows.
+		ShowBracket();
 	}
 
 	public virtual IEnumerator Start()
@@ -80,7 +82,6 @@ public class Tournament : MonoBehaviour
 		GameObject truck = GameObject.Find("Truck 1");
 		truck.transform.position = spawn.position;
 		truck.transform.rotation = spawn.rotation;
-		ShowBracket();
 		yield return new WaitForSeconds(3);
 		bracket.SetActive(false);
 	}
@@ -88,7 +89,7 @@ public class Tournament : MonoBehaviour
 	public virtual void ShowBracket()
 	{
 		for (int i = 0; i < bracketNames.Length; i++)
-			bracketNames[i].text = racers[racePairing[i][0]] + " vs " + racers[racePairing[i][1]] + (i < round ? "  Won" : (i == round ? "  Next" : ""));
+			bracketNames[i].text = i < 3 - Rounds ? "" : racers[racePairing[i][0]] + " vs " + racers[racePairing[i][1]] + (i < round ? "  Won" : (i == round ? "  Next" : ""));
 		bracket.SetActive(true);
 	}
 

@@ -16,12 +16,14 @@ public class CareerTests
         var output = host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom; "
             + "send MenuController Tab Shop; click EngineNext MenuController:ShopMenu GetClicked; click EngineUpgrade MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
             + "click TiresRepair MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
-            + "send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; click \"Go To Track\" MenuController GoToTrack; frames 3; show");
+            + "send MenuController Tab Sponsor; show; send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; click \"Go To Track\" MenuController GoToTrack; frames 3; show");
         Assert.Equal("1,0,0", host.Pref("careerModeOwned"));
         Assert.Equal("1,0,0,0", host.Pref("tigerUpgrades"));
         Assert.Equal("Short1", host.Pref("careerSeasonName"));
         Assert.StartsWith("The Reptile,", host.Pref("careerModeSponsor"));
         Assert.EndsWith(",Rex", host.Pref("careerSeasonRacers"));
+        Assert.Contains("Sponsor Menu/goalTwo: Win goal is 1 win(s). You currently have 0 win(s).", output);
+        Assert.Contains("Sponsor Menu/eventPay: $500", output);
         Assert.Contains("Info Menu/track: Dallas, TX", output);
         Assert.Contains("panel: UI Root (2D)/Go To Track", output);
         Assert.Contains("scene: Race", output);
@@ -56,5 +58,22 @@ public class CareerTests
         Assert.Equal("3", host.Pref("sponsorRacesCompleted"));
         Assert.Equal("0", host.Pref("careerModeSponsor").Split(',')[2]);
         Assert.Equal("0", host.Pref("sponsorSigned"));
+    }
+
+    [Fact]
+    public void TheStandingsKeepRacersIdsAndPointsSortedTogether()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-standings-" + System.Guid.NewGuid().ToString("N")));
+        PlayerPrefsX.SetStringArray("careerSeasonRacers", new[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "Me" });
+        PlayerPrefsX.SetIntArray("careerSeasonPlayerId", new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 });
+        PlayerPrefsX.SetIntArray("careerSeasonPoints", new[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 10 });
+        Assert.Equal(1, CareerResults.Standings(10));
+        var racers = PlayerPrefsX.GetStringArray("careerSeasonRacers");
+        var ids = PlayerPrefsX.GetIntArray("careerSeasonPlayerId");
+        var points = PlayerPrefsX.GetIntArray("careerSeasonPoints");
+        Assert.Equal("Me", racers[0]);
+        Assert.Equal(9, ids[0]);
+        Assert.Equal(new[] { 11, 10, 9, 8, 7, 6, 5, 4, 3, 2 }, points);
+        for (int i = 0; i < 10; i++) Assert.Equal(racers[i] == "Me" ? 9 : racers[i][0] - 'A', ids[i]);
     }
 }
