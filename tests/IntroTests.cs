@@ -29,20 +29,14 @@ public class IntroTests
 public class IntroMenuTests
 {
     [Fact]
-    public void SignInOutTheFacebookLinkOwnsAllAndQuit()
+    public void SignInOutTheFacebookLinkAndQuit()
     {
-        var host = new HostRun().Seed("ownsAll i 1");
-        var output = host.Run("frames 200; send Intro SignIn; show; send Intro SignOut; show; send Intro FBLike; "
-            + "send Intro Career; send Intro New; click Med Intro LevelSet; show; click Yes Intro UseOwns; frames 2; show; load IntroScene; frames 2; send Intro Quit; show");
+        var output = new HostRun().Run("frames 200; send Intro SignIn; show; send Intro SignOut; show; send Intro FBLike; send Intro Quit; show");
         var screens = output.Split("scene: ");
         Assert.Contains("panel: UI Root (2D)/Main Menu/Sign Out", screens[1]);
         Assert.DoesNotContain("Sign In", screens[1]);
         Assert.Contains("panel: UI Root (2D)/Main Menu/Sign In", screens[2]);
         Assert.Contains("OpenURL https://www.facebook.com/", output);
-        Assert.Contains("panel: UI Root (2D)/Owns All", screens[3]);
-        Assert.Contains("Cash: $75000", screens[4]);
-        Assert.Equal("1,1,1", host.Pref("careerModeOwned"));
-        Assert.Equal("2,2,2,2", host.Pref("tigerUpgrades"));
         Assert.EndsWith("Application.Quit\n", output.Replace("\r", ""));
     }
 }

@@ -51,18 +51,24 @@ public class MainMenuTests
 public class PaidPurchaseTests
 {
     [Fact]
-    public void APaidFullUpgradesPurchaseUnlocksEverythingAtOnce()
+    public void APaidFullUpgradesPurchaseUnlocksEverythingAndIsOfferedToANewCareer()
     {
         System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-paid-" + System.Guid.NewGuid().ToString("N")));
         GoogleIAB.PayForTest(true);
         var output = new System.IO.StringWriter();
         try
         {
-            Program.Run("IntroScene", new System.IO.StringReader("frames 200\nsend Intro Single\nframes 3\nsend Store InitBilling full_upgrades\nframes 5\nselect \"Level Type\" Pro\nshow\n"), output);
+            Program.Run("IntroScene", new System.IO.StringReader("frames 200\nsend Intro Single\nframes 3\nsend Store InitBilling full_upgrades\nframes 5\nselect \"Level Type\" Pro\nshow\n"
+                + "load IntroScene\nframes 2\nsend Intro Career\nsend Intro New\nclick Med Intro LevelSet\nshow\nclick Yes Intro UseOwns\nframes 2\nshow\n"), output);
         }
         finally { GoogleIAB.PayForTest(false); }
-        Assert.Contains("Billing: full_upgrades paid", output.ToString());
-        Assert.DoesNotContain("Buy Full", output.ToString());
+        var screens = output.ToString().Split("scene: ");
+        Assert.Contains("Billing: full_upgrades paid", screens[0]);
+        Assert.DoesNotContain("Buy Full", screens[1]);
+        Assert.Contains("panel: UI Root (2D)/Owns All", screens[2]);
+        Assert.Contains("Cash: $75000", screens[3]);
+        Assert.Equal(new[] { true, true, true }, Options.careerModeOwned);
+        Assert.Equal(new[] { 2, 2, 2, 2 }, PlayerPrefsX.GetIntArray("tigerUpgrades"));
         Assert.True(Options.fullVersion && Options.ownsAll);
         Assert.All(Options.ownedBodies, Assert.True);
     }
