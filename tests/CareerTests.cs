@@ -34,7 +34,7 @@ public class CareerTests
     [Fact]
     public void NotEnoughMoneyLeadsToTheStoreWhosePurchasesComeBackUnpaid()
     {
-        var output = new HostRun().Seed("careerModeDifficulity f 0").Run(NewCareer
+        var output = new HostRun().Run(NewCareer
             + "send MenuController Tab ShowRoom; click CheetahBuySell MenuController:ShowRoomMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; show; "
             + "send MenuController Yes; frames 3; show; send \"Store Menu\" InitBilling 5000_points; frames 3");
         var screens = output.Split("scene: Career");
