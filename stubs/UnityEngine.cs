@@ -461,6 +461,7 @@ namespace UnityEngine
             }
             if (Time.timeScale > 0) foreach (var mb in Live(live)) Guard(() => Call(mb, "FixedUpdate"));
             foreach (var mb in Live(live)) Guard(() => Call(mb, "Update"));
+            invokes.RemoveAll(i => !i.owner.Alive);
             foreach (var inv in invokes.ToList())
             {
                 if (inv.time > Time.time || !invokes.Contains(inv)) continue;
