@@ -54,14 +54,13 @@ public class PlayGameServices
 {
     static bool signedIn;
     public static string playerId = "player1";
-    public static readonly List<string> shared = new List<string>();
     public static void setAchievementToastSettings(GPGToastPlacement placement, int offset) { }
     public static void setWelcomeBackToastSettings(GPGToastPlacement placement, int offset) { }
     public static void attemptSilentAuthentication() { }
     public static void authenticate() { signedIn = true; GPGManager.SignedIn(playerId); }
     public static void signOut() { signedIn = false; GPGManager.SignedOut(); }
     public static bool isSignedIn() => signedIn;
-    public static void showShareDialog(string prefillText, string urlToShare) { shared.Add(prefillText); Debug.Log("Share: " + prefillText); }
+    public static void showShareDialog(string prefillText, string urlToShare) => Debug.Log("Share: " + prefillText);
 }
 
 public class GPGManager : MonoBehaviour
@@ -87,8 +86,6 @@ public class GPGMultiplayer
 {
     public static string localId = "p1";
     public static readonly List<GPGMultiplayerParticipant> participants = new List<GPGMultiplayerParticipant>();
-    public static readonly List<(string to, string message)> sent = new List<(string, string)>();
-    public static int minPlayers;
     public static bool inRoom;
 
     public static string getCurrentPlayerParticipantId() => localId;
@@ -98,9 +95,7 @@ public class GPGMultiplayer
     public static void sendUnreliableRealtimeMessageToAll(byte[] message) => Record("all", message);
     static void Record(string to, byte[] message)
     {
-        var text = System.Text.Encoding.ASCII.GetString(message);
-        sent.Add((to, text));
-        Debug.Log("sent to " + to + ": " + text);
+        Debug.Log("sent to " + to + ": " + System.Text.Encoding.ASCII.GetString(message));
     }
     public static void leaveRoom()
     {
@@ -111,7 +106,6 @@ public class GPGMultiplayer
     public static void showInvitationInbox() => Debug.Log("Invitation inbox");
     public static void createRoomProgrammatically(int minAutoMatchPlayers, int maxAutoMatchPlayers, long exclusiveBitmask, int variant)
     {
-        minPlayers = minAutoMatchPlayers;
         inRoom = true;
         participants.Clear();
     }
@@ -153,21 +147,18 @@ public class GoogleIAB
 {
     static readonly HashSet<string> owned = new HashSet<string>();
     static bool paying;
-    public static readonly List<string> requests = new List<string>();
 
     /// <summary>For a test's own call only: the next purchases are paid.</summary>
     public static void PayForTest(bool pay) => paying = pay;
 
-    public static void init(string publicKey) { requests.Add("init"); GoogleIABManager.Raise(() => GoogleIABManager.BillingSupported()); }
+    public static void init(string publicKey) => GoogleIABManager.Raise(() => GoogleIABManager.BillingSupported());
     public static void queryInventory(string[] skus)
     {
-        requests.Add("query " + string.Join(",", skus));
         var purchases = skus.Where(owned.Contains).Select(s => new GooglePurchase { productId = s }).ToList();
         GoogleIABManager.Raise(() => GoogleIABManager.InventorySucceeded(purchases, skus.Select(s => new GoogleSkuInfo { productId = s }).ToList()));
     }
     public static void purchaseProduct(string sku)
     {
-        requests.Add("purchase " + sku);
         Debug.Log("Billing: " + sku + (paying ? " paid" : " not paid"));
         if (!paying) { GoogleIABManager.Raise(() => GoogleIABManager.PurchaseFailed("unpaid")); return; }
         owned.Add(sku);
@@ -175,7 +166,6 @@ public class GoogleIAB
     }
     public static void consumeProduct(string sku)
     {
-        requests.Add("consume " + sku);
         if (owned.Remove(sku)) GoogleIABManager.Raise(() => GoogleIABManager.ConsumeSucceeded(new GooglePurchase { productId = sku }));
         else GoogleIABManager.Raise(() => GoogleIABManager.ConsumeFailed("not owned"));
     }
@@ -209,12 +199,12 @@ public class GoogleIABManager : MonoBehaviour
 public enum AdMobBanner { Phone_320x50 }
 public enum AdMobLocation { TopLeft }
 
-/// <summary>AdMob: a banner flag and an interstitial that is ready once requested; no ad is shown.</summary>
+/// <summary>AdMob: an interstitial that is ready once requested; no ad is shown.</summary>
 public class AdMob
 {
-    public static bool banner, interstitialReady;
-    public static void createBanner(string androidAdUnitId, string iosAdUnitId, AdMobBanner type, AdMobLocation placement) => banner = true;
-    public static void destroyBanner() => banner = false;
+    static bool interstitialReady;
+    public static void createBanner(string androidAdUnitId, string iosAdUnitId, AdMobBanner type, AdMobLocation placement) { }
+    public static void destroyBanner() { }
     public static void requestInterstital(string androidAdUnitId, string iosAdUnitId) => interstitialReady = true;
     public static bool isInterstitalReady() => interstitialReady;
     public static void displayInterstital() { interstitialReady = false; Debug.Log("AdMob interstitial"); }

@@ -124,13 +124,10 @@ namespace UnityEngine
     {
         public static readonly List<string> lines = new List<string>();
         public static string clicked;
-        public static readonly Dictionary<string, float> sliders = new Dictionary<string, float>();
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
-            var key = position.x + "," + position.y;
-            if (sliders.TryGetValue(key, out var set)) { sliders.Remove(key); value = Mathf.Clamp(set, leftValue, rightValue); }
-            lines.Add("slider " + key + ": " + value.ToString(CultureInfo.InvariantCulture) + " [" + leftValue + ".." + rightValue + "]");
+            lines.Add("slider " + position.x + "," + position.y + ": " + value.ToString(CultureInfo.InvariantCulture) + " [" + leftValue + ".." + rightValue + "]");
             return value;
         }
         public static void Label(Rect position, string text) => lines.Add("label: " + text);

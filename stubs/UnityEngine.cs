@@ -653,7 +653,6 @@ namespace UnityEngine
     {
         internal static string level = "";
         public static bool quit;
-        public static readonly List<string> openedUrls = new List<string>();
         /// <summary>The setting GAME_DATA_PATH chooses the folder; else "data" under the working folder.</summary>
         public static string persistentDataPath
         {
@@ -669,7 +668,7 @@ namespace UnityEngine
         public static int targetFrameRate { set { } }
         public static void LoadLevel(string name) => PlayerLoop.pendingLevel = name;
         public static void Quit() { quit = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class Screen
@@ -683,11 +682,10 @@ namespace UnityEngine
         public static void Log(object message) => output.WriteLine(message);
     }
 
-    /// <summary>The device's vibration: counted, nothing shakes.</summary>
+    /// <summary>The device's vibration: printed, nothing shakes.</summary>
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() => vibrations++;
+        public static void Vibrate() => Debug.Log("Vibrate");
     }
 
     public class Camera : Behaviour
@@ -761,8 +759,7 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public Vector3 centerOfMass { get; set; }
         public bool sleeping;
-        public Vector3 lastForce;
-        public void AddForceAtPosition(Vector3 force, Vector3 position) => lastForce = force;
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { }
         public bool IsSleeping() => sleeping;
     }
 
@@ -793,8 +790,7 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public int combined;
-        public void CombineMeshes(CombineInstance[] combine) => combined = combine.Length;
+        public void CombineMeshes(CombineInstance[] combine) { }
     }
 
     public struct CombineInstance
