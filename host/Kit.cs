@@ -44,6 +44,28 @@ public static class Kit
         return go;
     }
 
+    /// <summary>A button whose click runs METHOD (with ARG where the scene sets one) on that one component.</summary>
+    public static GameObject Button(string name, GameObject parent, MonoBehaviour target, string method, object arg = null, bool active = true) =>
+        OnClick(Button(name, parent, active), target, method, arg);
+
+    /// <summary>Wires a click of the button to METHOD(ARG) on target, as its UIButton's onClick holds it.</summary>
+    public static GameObject OnClick(GameObject button, MonoBehaviour target, string method, object arg = null)
+    {
+        var ui = button.GetComponent<UIButton>() ?? button.AddComponent<UIButton>();
+        ui.onClick.Add(new EventDelegate(target, method, arg));
+        return button;
+    }
+
+    /// <summary>A button whose click shows (or hides) the target.</summary>
+    public static GameObject Activates(string name, GameObject parent, GameObject target, bool state = true)
+    {
+        var go = Button(name, parent);
+        var activate = go.AddComponent<UIButtonActivate>();
+        activate.target = target;
+        activate.state = state;
+        return go;
+    }
+
     public static GameObject Prefab(GameObject go) => PlayerLoop.Asset(go);
 
     public static T[] Blank<T>(int count, string name) where T : UnityEngine.Object, new() =>

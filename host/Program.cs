@@ -77,19 +77,14 @@ public static class Program
                 for (int i = int.Parse(w[1]); i > 0; i--) PlayerLoop.Step();
                 break;
             case "send":
-                Send(w[1], w[2], w.Length > 3 ? w[3] : null);
+                Click(Button(null, w[1], w[2], w.Length > 3 ? w[3] : null));
                 break;
             case "click":
-                {
-                    var collider = Object(w[1]);
-                    if (!collider.activeInHierarchy) throw new ArgumentException(w[1] + " is not on screen");
-                    UICamera.lastHit = new RaycastHit { collider = (Collider)collider.GetComponent(typeof(Collider)) ?? collider.AddComponent<Collider>() };
-                    Send(w[2], w[3], collider);
-                    break;
-                }
+                Click(Button(w[1], w[2], w[3], null));
+                break;
             case "press":
             case "release":
-                foreach (var mb in Behaviours(Object(w[1]))) PlayerLoop.Call(mb, "OnPress", verb == "press");
+                foreach (var mb in Behaviours(OnScreen(w[1]))) PlayerLoop.Call(mb, "OnPress", verb == "press");
                 break;
             case "input":
                 Component<UIInput>(w[1]).Type(w.Length > 2 ? w[2] : "");
@@ -135,8 +130,13 @@ public static class Program
                 Show(output);
                 break;
             case "activate":
-                Object(w[1]).SetActive(w.Length < 3 || bool.Parse(w[2]));
-                break;
+                {
+                    var target = Object(w[1]);
+                    var state = w.Length < 3 || bool.Parse(w[2]);
+                    Click(PlayerLoop.SceneObjects.FirstOrDefault(b => b.activeInHierarchy && b.GetComponent<UIButtonActivate>() is UIButtonActivate a && a.target == target && a.state == state)
+                        ?? throw new ArgumentException("no button on screen " + (state ? "shows " : "hides ") + w[1]));
+                    break;
+                }
             case "load":
                 PlayerLoop.LoadScene(w[1]);
                 break;
@@ -183,31 +183,41 @@ public static class Program
         return go ?? throw new ArgumentException("no object " + name);
     }
 
+    static GameObject OnScreen(string name)
+    {
+        var go = Object(name);
+        return go.activeInHierarchy ? go : throw new ArgumentException(name + " is not on screen");
+    }
+
     static T Component<T>(string name) where T : Component =>
-        Object(name).GetComponent<T>() ?? throw new ArgumentException(name + " has no " + typeof(T).Name);
+        OnScreen(name).GetComponent<T>() ?? throw new ArgumentException(name + " has no " + typeof(T).Name);
 
     static IEnumerable<MonoBehaviour> Behaviours(GameObject go) => go.GetComponents(typeof(MonoBehaviour)).Cast<MonoBehaviour>().ToList();
 
-    /// <summary>What an NGUI button does: METHOD(ARG) on OBJECT, on one component if named.</summary>
-    static void Send(string target, string method, object arg)
+    static bool Named(GameObject go, string name) => Path(go) == name || Path(go).EndsWith("/" + name);
+
+    /// <summary>
+    /// The button on screen (named COLLIDER where given) whose click runs METHOD(ARG) on OBJECT, on
+    /// that component where named: a call its onClick holds, or the button's own OnClick.
+    /// </summary>
+    static GameObject Button(string collider, string target, string method, string arg)
     {
         var parts = target.Split(':');
-        var go = Object(parts[0]);
-        var found = false;
-        foreach (var mb in Behaviours(go))
-        {
-            if (parts.Length > 1 && mb.GetType().Name != parts[1]) continue;
-            var m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1))
-                ?? mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 0);
-            if (m == null) continue;
-            found = true;
-            var p = m.GetParameters();
-            if (p.Length == 0) PlayerLoop.Call(mb, method);
-            else if (p[0].ParameterType == typeof(GameObject)) PlayerLoop.Call(mb, method, arg as GameObject ?? Object((string)arg));
-            else PlayerLoop.Call(mb, method, arg is GameObject g ? g.name : arg);
-        }
-        if (!found) throw new ArgumentException(target + " has no " + method);
+        bool Runs(MonoBehaviour mb) => mb && Named(mb.gameObject, parts[0]) && (parts.Length < 2 || mb.GetType().Name == parts[1]);
+        bool Wired(GameObject b) =>
+            b.GetComponent<UIButton>() is UIButton ui && ui.onClick.Any(d => Runs(d.target) && d.methodName == method
+                && (arg == null ? !(d.parameter is string) : (d.parameter is UnityEngine.Object o ? o.name : d.parameter as string) == arg))
+            || method == "OnClick" && arg == null && Behaviours(b).Any(mb => !(mb is UIButton || mb is UIButtonActivate) && Runs(mb) && mb.GetType().GetMethod("OnClick") != null);
+        return PlayerLoop.SceneObjects.FirstOrDefault(b => b.activeInHierarchy && b.GetComponent(typeof(Collider)) != null
+                && (collider == null || Named(b, collider)) && Wired(b))
+            ?? throw new ArgumentException("no button on screen runs " + target + " " + method + (arg == null ? "" : " " + arg) + (collider == null ? "" : " from " + collider));
+    }
+
+    /// <summary>What a click on the button does: UICamera.lastHit on its collider and its OnClick message.</summary>
+    static void Click(GameObject button)
+    {
+        UICamera.lastHit = new RaycastHit { collider = (Collider)button.GetComponent(typeof(Collider)) };
+        foreach (var mb in Behaviours(button)) PlayerLoop.Call(mb, "OnClick");
     }
 
     static object Value(Type type, string text)

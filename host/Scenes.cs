@@ -28,9 +28,10 @@ public static partial class Scenes
         var screen = Add<IntroScreen>(Obj("Intro", root));
 
         screen.mainObj = Panel("Main Menu", root);
-        foreach (var b in new[] { "Single", "Career", "Multiplayer", "Quit", "Facebook" }) Button(b, screen.mainObj);
-        screen.signIn = Button("Sign In", screen.mainObj);
-        screen.signOut = Button("Sign Out", screen.mainObj, false);
+        foreach (var b in new[] { "Single", "Career", "Quit" }) Button(b, screen.mainObj, screen, b);
+        Button("Facebook", screen.mainObj, screen, "FBLike");
+        screen.signIn = Button("Sign In", screen.mainObj, screen, "SignIn");
+        screen.signOut = Button("Sign Out", screen.mainObj, screen, "SignOut", active: false);
         screen.signIn.tag = screen.signOut.tag = PanelTag;
 
         // The logo fades in, its tween is removed, and the Initializer fades it out with the
@@ -51,18 +52,18 @@ public static partial class Scenes
         Add<UITexture>(screen.loading);
         Add<LoadingScreens>(screen.loading).textures = Blank<Texture2D>(3, "Loading");
         screen.newOrLoad = Panel("New Or Load", root);
-        Button("New", screen.newOrLoad);
-        screen.load = Button("Load", screen.newOrLoad);
+        Button("New", screen.newOrLoad, screen, "New");
+        screen.load = Button("Load", screen.newOrLoad, screen, "Load");
         screen.load.tag = PanelTag;
-        Button("Cancel", screen.newOrLoad);
+        Button("Cancel", screen.newOrLoad, screen, "Cancel");
         screen.areYouSure = Panel("Are You Sure", root);
         Label("Question", screen.areYouSure, "A career exists. Start a new one?");
-        Button("Yes", screen.areYouSure); Button("Cancel", screen.areYouSure);
+        Button("Yes", screen.areYouSure, screen, "Yes"); Button("Cancel", screen.areYouSure, screen, "Cancel");
         screen.levelSelect = Panel("Difficulty", root);
-        foreach (var b in new[] { "Easy", "Med", "Hard" }) Button(b, screen.levelSelect);
+        foreach (var b in new[] { "Easy", "Med", "Hard" }) Button(b, screen.levelSelect, screen, "LevelSet");
         screen.ownsAll = Panel("Owns All", root);
         Label("Question", screen.ownsAll, "Use everything you own in this career?");
-        Button("Yes", screen.ownsAll); Button("No", screen.ownsAll);
+        Button("Yes", screen.ownsAll, screen, "UseOwns"); Button("No", screen.ownsAll, screen, "UseOwns");
         screen.assignPickups = Blank<Texture>(10, "Pickup");
         screen.assignFull = Blank<Texture>(10, "Full");
         screen.assignJeep = Blank<Texture>(10, "Jeep");
@@ -74,13 +75,15 @@ public static partial class Scenes
         screen.multiplayer = Panel("Multiplayer Menu", root);
         var multi = Add<IntroMultiplayer>(Obj("Lobby", root));
         multi.multiplayerMenu = screen.multiplayer;
-        foreach (var b in new[] { "Freestyle", "Invite", "Inbox", "Back" }) Button(b, screen.multiplayer);
+        Button("Multiplayer", screen.mainObj, multi, "SwitchMultiplayer");
+        foreach (var b in new[] { ("Freestyle", "Freestyle"), ("Invite", "Invite"), ("Inbox", "SeeInvites"), ("Back", "SwitchMultiplayer") }) Button(b.Item1, screen.multiplayer, multi, b.Item2);
         multi.startMenu = new List<ClientInfo>();
         multi.levels = LevelPreviews();
         Fill(multi, root);
-        foreach (var b in new[] { "Left", "Right", "OK" }) Button(b, multi.minPlayerMenu);
-        foreach (var b in new[] { "Random", "Leave" }) Button(b, multi.connected);
-        for (int i = 0; i < 28; i++) Button(i.ToString(), multi.connected);
+        foreach (var b in new[] { "Left", "Right" }) Button(b, multi.minPlayerMenu, multi, "ChangePlayers");
+        Button("OK", multi.minPlayerMenu, multi, "SetMinPlayers");
+        foreach (var b in new[] { ("Random", "RandomTrack"), ("Set Track", "SetTrack"), ("Leave", "LeaveRoom") }) Button(b.Item1, multi.connected, multi, b.Item2);
+        for (int i = 0; i < 28; i++) Button(i.ToString(), multi.connected, multi, "SelectTrack");
     }
 
     static void DeveloperTests()

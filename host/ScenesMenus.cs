@@ -15,10 +15,10 @@ public static partial class Scenes
         main.labels[4].name = "Points";
         main.noPoints = Panel("No Points", root);
         Label("Text", main.noPoints, "Not enough points.");
-        Button("OK", main.noPoints);
+        Button("OK", main.noPoints, main, "CloseNoPoints");
         main.question = Panel("Question", root);
         Label("Text", main.question, "Buy it?");
-        Button("Yes", main.question); Button("No", main.question);
+        Button("Yes", main.question, main, "Yes"); Button("No", main.question, main, "No");
 
         var tracks = Add<TrackMenu>(root);
         tracks.levels = LevelPreviews();
@@ -27,9 +27,8 @@ public static partial class Scenes
         tracks.loading = Panel("Loading", root);
         tracks.locked = Panel("Locked", root);
         tracks.buyFull = Panel("Buy Full", root);
-        Button("Buy", tracks.buyFull);
-        Add<PurchaseTrack>(tracks.buyFull);
-        foreach (var b in new[] { "LevelLeft", "LevelRight", "Play" }) Button(b, root);
+        Button("Buy", tracks.buyFull, Add<PurchaseTrack>(tracks.buyFull), "InitBilling", "full_version");
+        foreach (var b in new[] { "LevelLeft", "LevelRight", "Play" }) Button(b, root, tracks, b);
         Fill(tracks, root);
 
         // The truck menu is shown when the scene loads and hidden by it, as the menu scene does.
@@ -40,8 +39,18 @@ public static partial class Scenes
         truck.optionsMenu = new[] { "Paint", "Body", "Rims" }.Select(n => Panel(n + " Menu", truckObj)).ToArray();
         truck.truckLabel = new[] { Label("Paint Label", truckObj), Label("Body Label", truckObj) };
         foreach (var c in new[] { ("Red", Color.red), ("Blue", Color.blue), ("Yellow", Color.yellow), ("Black", Color.black) })
-            Add<UISprite>(Button(c.Item1, truck.optionsMenu[2])).color = c.Item2;
-        foreach (var b in new[] { "Paint", "Body", "Rims" }) Button(b, truckObj);
+        {
+            var rim = Button(c.Item1, truck.optionsMenu[2]);
+            Add<UISprite>(OnClick(rim, truck, "RimColor", rim)).color = c.Item2;
+        }
+        foreach (var b in new[] { "Paint", "Body", "Rims" }) { var option = Button(b, truckObj); OnClick(option, truck, "ShowOption", option); }
+        foreach (var part in new[] { ("Paint", "Truck"), ("Body", "Body") })
+        {
+            var menu = truck.optionsMenu[part.Item1 == "Paint" ? 0 : 1];
+            foreach (var step in new[] { "Next", "Last", "Set" }) Button(step + " " + part.Item1, menu, truck, step + part.Item2);
+        }
+        Activates("Customise", root, truckObj);
+        Activates("Back", truckObj, truckObj, false);
         Fill(truck, truckObj);
         PlayerLoop.afterBuild = () => truckObj.SetActive(false);
 
@@ -49,22 +58,32 @@ public static partial class Scenes
         var listener = Add<PurchaseListener>(store);
         listener.mLab = Child<UITextList>("Store Log", store);
         listener.mPointsLabel = main.labels[4];
-        foreach (var b in new[] { "1 Full", "8 Double" }) Button(b, store);
+        foreach (var b in new[] { ("1 Full", "full_version"), ("1000 Points", "1000_points"), ("Full Upgrades", "full_upgrades"), ("8 Double", "double_points") })
+            Button(b.Item1, store, listener, "InitBilling", b.Item2);
 
         var seasonObj = Obj("Season");
         var season = Add<Season>(seasonObj);
         season.schedule = Child<UITextList>("Schedule", seasonObj);
         season.nextEvent = Label("Next Event", seasonObj);
         season.loading = tracks.loading;
+        foreach (var name in ((TextAsset)Resources.Load("SeasonList")).text.Split('\n').Select(l => l.Split(',')[0].Trim()).Where(n => n.Length > 0).Append("Custom1"))
+            Button(name, seasonObj, season, "Select", name);
+        Button("Race", seasonObj, season, "Race");
         var creator = Add<CustomCreator>(Obj("Season Editor", root, false));
         season.creator = creator;
+        Activates("Edit Season", seasonObj, creator.gameObject);
         creator.menus = new[] { "Custom Main", "Add Event", "Season Menu", "Remove Event", "Edit" }.Select(n => Panel(n, creator.gameObject)).ToArray();
         creator.menus[0].SetActive(true);
         creator.levelType = Child<UIPopupList>("Editor Level Type", creator.gameObject);
         creator.levelType.items.AddRange(new[] { "Amateur", "Semi-Pro", "Pro" });
-        creator.editButton = Button("Edit Button", creator.menus[0]);
-        creator.removeButton = Button("Remove Button", creator.menus[0]);
-        creator.addButton = Button("Add Button", creator.menus[0]);
+        creator.editButton = Button("Edit Button", creator.menus[0], creator, "EditEvent");
+        creator.removeButton = Button("Remove Button", creator.menus[0], creator, "RemoveEvent");
+        creator.addButton = Button("Add Button", creator.menus[0], creator, "AddMenu");
+        Button("Done", creator.menus[0], creator, "ToSeasonMain");
+        foreach (var b in new[] { "LevelLeft", "LevelRight", "AddEvent", "ToCustomMain" }) Button(b, creator.menus[1], creator, b);
+        foreach (var menu in new[] { creator.menus[3], creator.menus[4] }) foreach (var b in new[] { "EventLeft", "EventRight" }) Button(b, menu, creator, b);
+        Button("RemoveTheEvent", creator.menus[3], creator, "RemoveTheEvent");
+        Button("ToCustomMain", creator.menus[3], creator, "ToCustomMain");
         creator.mainBack = Panel("Season Back", root);
         Fill(creator, creator.gameObject);
     }
@@ -87,19 +106,20 @@ public static partial class Scenes
         var options = Add<GameOptionsMenu>(mcObj);
         mc.stateList = new State[] { info, sponsor, shop, showRoom, seasons, store, stats, options };
         var tabs = Obj("Tabs", root);
-        foreach (var state in System.Enum.GetNames(typeof(MenuState))) Button(state, tabs);
+        foreach (var state in System.Enum.GetNames(typeof(MenuState))) Button(state, tabs, mc, "Tab", state);
 
         var warning = Panel("Warning", root);
         var noMoney = Panel("No Money", root);
-        foreach (var dialog in new[] { warning, noMoney }) { Button("Yes", dialog); Button("No", dialog); }
+        foreach (var dialog in new[] { warning, noMoney }) { Button("Yes", dialog, mc, "Yes"); Button("No", dialog, mc, "No"); }
         mc.dialogs = new[] { warning, noMoney };
         mc.helpMenu = Panel("Help", root);
         mc.helpLabel = Label("Help Text", mc.helpMenu);
-        Button("OK", mc.helpMenu);
+        Button("OK", mc.helpMenu, mc, "CloseHelp");
         mc.cashLabel = Label("Cash", root);
         mc.loading = Panel("Loading", root);
         var raceButton = Panel("Go To Track", root);
         Add<Collider>(raceButton);
+        OnClick(raceButton, mc, "GoToTrack");
 
         shop.warning = showRoom.warning = warning;
         shop.warningText = showRoom.warningText = Label("Warning Text", warning);
@@ -112,24 +132,29 @@ public static partial class Scenes
         info.driverMenu = Panel("Info Menu", root);
         Fill(info, info.driverMenu);
         shop.shopMenu = Panel("Shop Menu", root);
-        Fill(shop, shop.shopMenu);
         foreach (var b in new[] { "CurrentLast", "CurrentNext", "EngineLast", "EngineNext", "TiresLast", "TiresNext", "FSuspLast", "FSuspNext", "RSuspLast", "RSuspNext" })
-            Button(b, shop.shopMenu);
-        foreach (var b in new[] { "EngineUpgrade", "TiresUpgrade", "FSuspUpgrade", "RSuspUpgrade", "EngineRepair", "TiresRepair", "FSuspRepair", "RSuspRepair" })
-            Button(b, shop.shopMenu);
+            Button(b, shop.shopMenu, shop, "GetClicked");
+        var shopButtons = new[] { "EngineUpgrade", "TiresUpgrade", "FSuspUpgrade", "RSuspUpgrade", "EngineRepair", "TiresRepair", "FSuspRepair", "RSuspRepair" }
+            .Select(b => Button(b, shop.shopMenu, shop, "ButtonCheck")).ToArray();
+        (shop.engineUpgradeButton, shop.tireUpgradeButton, shop.fSuspUpgradeButton, shop.rSuspUpgradeButton) = (shopButtons[0], shopButtons[1], shopButtons[2], shopButtons[3]);
+        (shop.engineRepairButton, shop.tireRepairButton, shop.fSuspRepairButton, shop.rSuspRepairButton) = (shopButtons[4], shopButtons[5], shopButtons[6], shopButtons[7]);
+        Fill(shop, shop.shopMenu);
         Wire(shop.fSuspStiffness.onChange, shop, "OnFrontChange");
         Wire(shop.rSuspStiffness.onChange, shop, "OnRearChange");
         showRoom.showRoomMenu = Panel("Show Room Menu", root);
         Fill(showRoom, showRoom.showRoomMenu);
-        foreach (var b in new[] { "TigerBuySell", "LionBuySell", "CheetahBuySell" }) Button(b, showRoom.showRoomMenu);
+        foreach (var b in new[] { "TigerBuySell", "LionBuySell", "CheetahBuySell" }) Button(b, showRoom.showRoomMenu, showRoom, "ButtonCheck");
         seasons.seasonMenu = Panel("Season Menu", root);
+        seasons.signUpButton = Button("Sign Up", seasons.seasonMenu, seasons, "SignUp");
         Fill(seasons, seasons.seasonMenu);
-        foreach (var b in new[] { "LastSeason", "NextSeason" }) Button(b, seasons.seasonMenu);
+        foreach (var b in new[] { "LastSeason", "NextSeason" }) Button(b, seasons.seasonMenu, seasons, b);
         stats.statMenu = Panel("Stats Menu", root);
         Fill(stats, stats.statMenu);
         store.storeMenu = Panel("Store Menu", root);
-        Fill(store, store.storeMenu);
         var listener = Add<PurchaseListener>(store.storeMenu);
+        store.fullButton = Button("Full Version", store.storeMenu, listener, "InitBilling", "full_version");
+        foreach (var points in new[] { 1000, 5000, 10000, 15000, 20000 }) Button(points + " Points", store.storeMenu, listener, "InitBilling", points + "_points");
+        Fill(store, store.storeMenu);
         listener.mLab = Child<UITextList>("Store Log", store.storeMenu);
         listener.mPointsLabel = Label("Points", store.storeMenu);
         options.gameOptionsMenu = Panel("Game Options Menu", root);
@@ -143,6 +168,7 @@ public static partial class Scenes
         sponsor.truckCam = Add<Camera>(Obj("Truck Cam", root));
         sponsor.nameTex = Blank<Texture>(15, "Sponsor");
         sponsor.sponsorMenu = Panel("Sponsor Menu", root);
+        sponsor.acceptButton = Button("Accept", sponsor.sponsorMenu, sponsor, "AcceptSponsor");
         sponsor.table = Child<UITable>("Sponsor Table", sponsor.sponsorMenu);
         var row = Prefab(Obj("Sponsor Row"));
         Add<Collider>(row);

@@ -116,7 +116,6 @@ public static partial class Scenes
         var tourn = Add<Tournament>(camObj);
         var events = Child<UITextList>("Events", ui);
         var pause = Panel("Pause Menu", ui);
-        foreach (var b in new[] { "Resume", "Quit", "Menu" }) Button(b, pause);
         var cams = Cameras(ui);
         Obj("Spawn");
         var finishPos = Obj("FinishPosition");
@@ -130,6 +129,11 @@ public static partial class Scenes
 
         var truck = PlayerTruck(ui, control, cams, events, pause);
         var drive = truck.GetComponent<Drive>();
+        var builder = truck.GetComponent<TruckBuilder>();
+        Button("Resume", pause, builder, "Pause");
+        Button("Quit", pause, raceBuilder, "Quit");
+        Button("Menu", pause, raceBuilder, "Menu");
+        Button("Pause", ui, builder, "Pause");
         var cp = Add<CheckPoint>(truck);
         var celebration = Add<Celebration>(truck);
         celebration.camSwitch = cams;
@@ -167,16 +171,18 @@ public static partial class Scenes
         tourn.damage = truck.GetComponent<TournamentDamage>();
         tourn.retryMenu = Panel("Retry Menu", ui);
         tourn.retryLabel = Label("Retry Label", tourn.retryMenu);
-        Button("Retry", tourn.retryMenu);
-        Button("Menu", tourn.retryMenu);
+        Button("Retry", tourn.retryMenu, tourn, "Retry");
+        Button("Menu", tourn.retryMenu, raceBuilder, "Menu");
         tourn.finishMenu = Panel("Finish Menu", ui);
-        Button("Menu", tourn.finishMenu);
+        Button("Menu", tourn.finishMenu, raceBuilder, "Menu");
         tourn.buyPoints = Panel("Buy Points", ui);
         tourn.levelPass = Panel("LevelPass", ui);
         var store = Obj("Tournament Store", ui);
         var purchase = Add<PurchaseTourn>(store);
         purchase.tourn = tourn;
-        purchase.mPointsLabel = Label("Points", ui, Options.points.ToString());
+        purchase.mPointsLabel = Label("Points", ui);
+        foreach (var points in new[] { 1000, 5000, 10000, 15000, 20000 }) Button(points + " Points", tourn.buyPoints, purchase, "InitBilling", points + "_points");
+        Button("Level Skip", tourn.levelPass, purchase, "InitBilling", "level_skip");
     }
 
     /// <summary>The freestyle scene: a timed run in the stadium, alone or against other players.</summary>
@@ -203,7 +209,9 @@ public static partial class Scenes
             .Select(n => Panel(n, ui)).ToArray();
         timer.gameMenu[3].SetActive(true);
         timer.menu = timer.gameMenu[4];
-        foreach (var b in new[] { "Resume", "Options", "Quit" }) Button(b, timer.menu);
+        Button("Options", timer.menu, timer, "OptionsMenu");
+        Button("Quit", timer.menu, timer, multiplayer ? "QuitMulti" : "Quit");
+        Button("Back", timer.gameMenu[5], timer, "OptionsMenu");
         timer.checks = new[] { "Vibrate", "Sound", "Reflections" }.Select(n => Child<UIToggle>(n, timer.gameMenu[5])).ToArray();
         timer.controlType = Child<UIPopupList>("Control Type", timer.gameMenu[5]);
         timer.controlType.items.AddRange(new[] { "Tilt & Touch", "Touch", "Controller" });
@@ -211,16 +219,19 @@ public static partial class Scenes
         Wire(timer.bar.onChange, timer, "SetSensitivity");
         timer.label = Label("Sensitivity Label", timer.gameMenu[5], "Sensitivity");
         timer.finishMenu = Panel("Finish Menu", ui);
-        Button("Next", timer.finishMenu);
         Fill(timer, ui);
-        var thumbnail = Obj("Everyplay Thumbnail", ui);
+        var thumbnail = Button("Everyplay Thumbnail", ui);
         Add<MeshRenderer>(thumbnail);
-        Add<EveryplayTexture>(thumbnail);
+        OnClick(thumbnail, Add<EveryplayTexture>(thumbnail), "ShowThumbnailToUser");
 
         var cams = Cameras(ui);
         Obj("Spawn");
         var truck = PlayerTruck(ui, control, cams, events, timer.menu);
         var drive = truck.GetComponent<Drive>();
+        var builder = truck.GetComponent<TruckBuilder>();
+        Button("Resume", timer.menu, builder, multiplayer ? "PauseMulti" : "Pause");
+        Button("Pause", timer.gameMenu[3], builder, multiplayer ? "PauseMulti" : "Pause");
+        Button("Reset", timer.gameMenu[3], builder, "Reset");
         var touch = TouchButtons(ui, drive);
         timer.gameMenu[1] = touch;
         var scoring = Add<Scoring>(truck);
@@ -237,7 +248,8 @@ public static partial class Scenes
         stadium.scoring = scoring;
         stadium.finished = timer.finishMenu;
         stadium.topMenu = Panel("Top Menu", ui);
-        stadium.mainButton = Button("Main Button", ui, false);
+        stadium.mainButton = Button("Main Button", ui, stadium, "Menu", active: false);
+        Button("Next", timer.finishMenu, stadium, "Next");
         stadium.pointsAdder = Panel("Points Adder", ui);
         var opponents = Add<OpponentScores>(stadium.pointsAdder);
         opponents.scoring = scoring;
@@ -288,7 +300,8 @@ public static partial class Scenes
             live.loading = Panel("Loading", ui);
             live.nextButton = Panel("Next Button", ui);
             Add<Collider>(live.nextButton);
-            Button("Intro", ui);
+            OnClick(live.nextButton, live, "Next");
+            Button("Intro", ui, live, "Intro");
         }
     }
 }

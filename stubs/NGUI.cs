@@ -8,16 +8,19 @@ public class EventDelegate
 {
     public delegate void Callback();
     readonly Callback callback;
-    readonly MonoBehaviour target;
-    readonly string methodName;
+    public readonly MonoBehaviour target;
+    public readonly string methodName;
+    /// <summary>The argument the scene sets, if any.</summary>
+    public readonly object parameter;
 
     public EventDelegate(Callback callback) { this.callback = callback; }
-    /// <summary>A call wired in a scene: METHOD on that one component.</summary>
-    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
+    /// <summary>A call wired in a scene: METHOD (with the scene's argument, if any) on that one component.</summary>
+    public EventDelegate(MonoBehaviour target, string methodName, object parameter = null) { this.target = target; this.methodName = methodName; this.parameter = parameter; }
 
     public void Execute()
     {
         if (callback != null) callback();
+        else if (target && parameter != null) PlayerLoop.Call(target, methodName, parameter);
         else if (target) PlayerLoop.Call(target, methodName);
     }
 
@@ -143,6 +146,21 @@ public class UITextList : MonoBehaviour
 {
     public readonly List<string> lines = new List<string>();
     public void Add(string text) => lines.Add(text);
+}
+
+/// <summary>A button: a click (UICamera's OnClick message) runs the calls the scene wired to onClick.</summary>
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    public void OnClick() => EventDelegate.Execute(onClick);
+}
+
+/// <summary>A button that shows (or hides) its target when clicked.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+    public GameObject target;
+    public bool state = true;
+    public void OnClick() { if (target != null) target.SetActive(state); }
 }
 
 public class UITable : MonoBehaviour

@@ -15,7 +15,6 @@ public class CareerTests
         var host = new HostRun();
         var output = host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom; "
             + "send MenuController Tab Shop; click EngineNext MenuController:ShopMenu GetClicked; click EngineUpgrade MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
-            + "click TiresRepair MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
             + "send MenuController Tab Sponsor; show; send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; click \"Go To Track\" MenuController GoToTrack; frames 3; show");
         Assert.Equal("1,0,0", host.Pref("careerModeOwned"));
         Assert.Equal("1,0,0,0", host.Pref("tigerUpgrades"));

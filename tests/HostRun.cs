@@ -13,7 +13,8 @@ public sealed class HostRun
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
 
-    public string Run(string commands, string scene = null)
+    /// <summary>Runs the commands; refusals: commands that are meant to be refused with an error line.</summary>
+    public string Run(string commands, string scene = null, bool refusals = false)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll") + (scene == null ? "" : " " + scene))
         {
@@ -30,7 +31,7 @@ public sealed class HostRun
         var output = process.StandardOutput.ReadToEnd();
         Assert.True(process.WaitForExit(120000), "host did not exit");
         Assert.Equal("", error.Result);
-        Assert.DoesNotContain("error:", output);
+        if (!refusals) Assert.DoesNotContain("error:", output);
         return output;
     }
 

@@ -8,7 +8,7 @@ public class MainMenuTests
     public void ABodyBoughtWithPointsIsOwnedAfterARestart()
     {
         var host = new HostRun().Seed("points i 600");
-        var output = host.Run(ToMain + "activate \"Truck Menu\"; send \"Truck Menu\" NextBody; send \"Truck Menu\" SetBody; frames 2; send 3dCam Yes; frames 2; show");
+        var output = host.Run(ToMain + "activate \"Truck Menu\"; click Body \"Truck Menu\" ShowOption; send \"Truck Menu\" NextBody; send \"Truck Menu\" SetBody; frames 2; send 3dCam Yes; frames 2; show");
         Assert.Contains("UI Root (2D)/Points: 100", output);
         Assert.Equal("1,1,0,0,0", host.Pref("ownedBodies"));
         Assert.Contains("UI Root (2D)/Points: 100", host.Run(ToMain + "show"));
@@ -19,7 +19,7 @@ public class MainMenuTests
     public void TooFewPointsShowNoPointsAndBuyNothing()
     {
         var host = new HostRun().Seed("points i 99");
-        var output = host.Run(ToMain + "activate \"Truck Menu\"; send \"Truck Menu\" NextTruck; send \"Truck Menu\" SetTruck; frames 2; send 3dCam Yes; frames 2; show");
+        var output = host.Run(ToMain + "activate \"Truck Menu\"; click Paint \"Truck Menu\" ShowOption; send \"Truck Menu\" NextTruck; send \"Truck Menu\" SetTruck; frames 2; send 3dCam Yes; frames 2; show");
         Assert.Contains("panel: UI Root (2D)/No Points", output);
         Assert.Contains("UI Root (2D)/Points: 99", output);
     }
@@ -50,6 +50,23 @@ public class MainMenuTests
 
 public class PaidPurchaseTests
 {
+    [Fact]
+    public void NoCommandReachesWhatOnlyAPaidPurchaseDoes()
+    {
+        var host = new HostRun();
+        var output = host.Run("frames 200; send Intro Single; frames 3; send 3dCam OwnsAll; select \"Level Type\" Pro; send \"UI Root (2D)\" BuyFull; "
+            + "send \"Buy Full\" UseItem full_version; send Store UseItem 1000_points", refusals: true);
+        Assert.Equal(4, output.Split("error: no button on screen runs").Length - 1);
+        Assert.Null(host.Pref("fullVersion"));
+        Assert.Null(host.Pref("points"));
+        Assert.Null(host.Pref("ownedBodies"));
+        host.Seed("careerStarted i 1");
+        output = host.Run("frames 200; click Career Intro Career; click New Intro New; click Yes Intro UseOwns; frames 3; show", refusals: true);
+        Assert.Contains("error: no button on screen runs Intro UseOwns from Yes", output);
+        Assert.Contains("scene: IntroScene", output);
+    }
+
+
     [Fact]
     public void APaidFullUpgradesPurchaseUnlocksEverythingAndIsOfferedToANewCareer()
     {

@@ -3,7 +3,7 @@ using Xunit;
 public class MultiplayerTests
 {
     static string Room(string me, string a, string b) =>
-        $"frames 200; room me {me}; send Lobby Freestyle; send Lobby SetMinPlayers; room join {a}; room join {b}; room connected; frames 5; ";
+        $"frames 200; room me {me}; send Lobby SwitchMultiplayer; send Lobby Freestyle; send Lobby SetMinPlayers; room join {a}; room join {b}; room connected; frames 5; ";
 
     [Fact]
     public void AsHostTheRoomGoesFromLobbyToTheFinishBoard()

@@ -13,8 +13,8 @@ public class SeasonTests
         var host = new HostRun();
         host.Run(ToMain + Editor + "send \"Season Editor\" LevelRight; " + Add("Dallas, TX", "20") + "select \"Editor Level Type\" Semi-Pro; "
             + Add("Denver, CO", "30") + Add("Austin, TX", "40")
-            + "send \"Season Editor\" EditEvent; send \"Season Editor\" EventRight; input editCity \"Boise, ID\"; send \"Season Editor\" AddEvent; "
-            + "send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent");
+            + "send \"Season Editor\" ToCustomMain; send \"Season Editor\" EditEvent; send \"Season Editor\" EventRight; input editCity \"Boise, ID\"; send \"Season Editor\" AddEvent; "
+            + "send \"Season Editor\" ToCustomMain; send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent");
         var output = host.Run(ToMain + "send Season Select Custom1; show; send Season Race; frames 320; "
             + "trigger \"Truck 1\" Finish; trigger \"Truck 1\" Check1; trigger \"Truck 1\" Check2; trigger \"Truck 1\" Finish; frames 305; send \"Main Camera\" Menu; frames 3; show");
         Assert.Contains("Season/Schedule: 1. Boise, ID  Race  Level 11  Prize 30", output);
