@@ -92,16 +92,14 @@ public static partial class Scenes
         return Enumerable.Range(0, 4).Select(i => Obj("Light" + i, lights, false)).ToArray();
     }
 
-    /// <summary>The touch buttons of the control layout useController 1.</summary>
-    static GameObject TouchButtons(GameObject ui, Drive drive)
+    /// <summary>The touch buttons Accel and Brake, with Left and Right where the layout steers by touch.</summary>
+    static void TouchButtons(GameObject parent, Drive drive, bool steer)
     {
-        var touch = Panel("Touch Controls", ui);
-        Add<Accel>(Button("Accel", touch)).drive = drive;
-        Add<Brake>(Button("Brake", touch)).drive = drive;
-        Add<Left>(Button("Left", touch)).drive = drive;
-        Add<Right>(Button("Right", touch)).drive = drive;
-        touch.SetActive(Options.useController == 1);
-        return touch;
+        Add<Accel>(Button("Accel", parent)).drive = drive;
+        Add<Brake>(Button("Brake", parent)).drive = drive;
+        if (!steer) return;
+        Add<Left>(Button("Left", parent)).drive = drive;
+        Add<Right>(Button("Right", parent)).drive = drive;
     }
 
     /// <summary>The race scene: a heat of the tournament against the CPU truck.</summary>
@@ -140,7 +138,7 @@ public static partial class Scenes
         celebration.lastCam = cams.cameras[0];
         celebration.driver = Obj("Driver", truck);
         celebration.celebrationDriver = Obj("Celebrating Driver", truck, false);
-        TouchButtons(ui, drive);
+        TouchButtons(ui, drive, true);
 
         var cpu = Obj("CPU");
         Add<Rigidbody>(cpu);
@@ -232,8 +230,8 @@ public static partial class Scenes
         Button("Resume", timer.menu, builder, multiplayer ? "PauseMulti" : "Pause");
         Button("Pause", timer.gameMenu[3], builder, multiplayer ? "PauseMulti" : "Pause");
         Button("Reset", timer.gameMenu[3], builder, "Reset");
-        var touch = TouchButtons(ui, drive);
-        timer.gameMenu[1] = touch;
+        TouchButtons(timer.gameMenu[0], drive, false);
+        TouchButtons(timer.gameMenu[1], drive, true);
         var scoring = Add<Scoring>(truck);
         scoring.wheels = drive.wheels;
         scoring.control = control;
@@ -293,6 +291,7 @@ public static partial class Scenes
             live.raceControl = control;
             live.raceTimer = timer;
             live.playerTruck = truck;
+            opponents.liveScore = live;
             live.playerInfo = new List<PlayerData>();
             live.textList = Child<UITextList>("Live Events", ui);
             live.playerNames = Enumerable.Range(0, 8).Select(i => Label("Player" + i, live.gameObject)).ToArray();

@@ -167,11 +167,13 @@ public class LiveScore: MonoBehaviour
 		if ( isHost ) {
 			CancelInvoke( "ShowScore" );
 			while ( !finished ) {
-				if ( playerInfo.Exists( p => !p.finished ) ) {
-					yield return null;
-					continue;
+				foreach ( PlayerData p in playerInfo ) {
+					while ( !p.finished ) {
+						yield return null;
+					}
 				}
 				playerInfo.Sort( ScoreSort );
+				FinishBoard();
 				
 				string s=null;
 				for ( int i=0 ; i<playerInfo.Count; i++ ) {
@@ -347,6 +349,12 @@ public class LiveScore: MonoBehaviour
 	public void ShowScore ()
 	{
 		if ( isHost ) {
+			// The host sends no score to itself: its row takes its truck's score.
+			foreach ( PlayerData p in playerInfo ) {
+				if ( p.playerId == host ) {
+					p.score = ((Scoring)playerTruck.GetComponent(typeof(Scoring))).estScore;
+				}
+			}
 			playerInfo.Sort( ScoreSort );
 			string s=null;
 			for ( int i=0 ; i<playerInfo.Count; i++ ) {

@@ -38,6 +38,7 @@ public IEnumerator Start () {
 	scoring = GameObject.Find("Truck 1").GetComponent(typeof(Scoring)) as Scoring;
 	
 	checks[2].value = PlayerPrefsX.GetBool("useReflections", true);
+	gameMenu[Options.useController].SetActive(true);
 	// Waits one frame before applying the shader, so other Start methods have run before the
 	// "Cabs" object is looked up.
 	yield return null;
@@ -69,6 +70,7 @@ public void Update () {
 		timeText.text = "" + raceTime.ToString("f0");
 		if(takeThumb == false && raceTime < control.randomThumb && Everyplay.IsRecording())
 		{
+			Everyplay.TakeThumbnail();
 			takeThumb = true;
 		}
 	}
@@ -95,11 +97,13 @@ public void Update () {
 			// Message format is "score;" followed by the estimated score.
 			byte[] byteData = System.Text.Encoding.UTF8.GetBytes("score;" + scoring.estScore);
 			GPGMultiplayer.sendUnreliableRealtimeMessageToAll(byteData);
-			// The host sends no message to itself, so it marks its own entry as finished here.
+			// The host sends no message to itself, so it marks its own entry as finished, with its
+			// score, here.
 			if (LiveScore.isHost) {
 				for(int i = 0; i < liveScore.playerInfo.Count; i++) {
 					if(liveScore.playerInfo[i].playerId == LiveScore.host) {
 						liveScore.playerInfo[i].finished = true;
+						liveScore.playerInfo[i].score = scoring.estScore;
 					}
 				}
 			}

@@ -78,13 +78,12 @@ public class SeasonOptionsMenu : State
 		PlayerPrefs.SetString("careerSeasonName", season[0]);
 		PlayerPrefs.SetInt("careerSeasonLength", XmlSeason.Load(season[0]).Races.Count);
 		PlayerPrefs.SetFloat("careerSeasonStrength", float.Parse(season[1], System.Globalization.CultureInfo.InvariantCulture));
-		string[] names = { "Arctic Thunder", "Sick Trick", "Stinger", "The Reptile", "Zeus", "Tornado", "Pyro", "Warrior", "Mobster" };
 		string[] racers = new string[10];
 		int[] ids = new int[10];
 		int[] points = new int[10];
 		for (int i = 0; i < 9; i++)
 		{
-			racers[i] = names[i];
+			racers[i] = Tournament.cpuNames[i];
 			ids[i] = i;
 		}
 		racers[9] = Options.playerName;

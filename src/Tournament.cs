@@ -19,6 +19,9 @@ public class Tournament : MonoBehaviour
 	// tournament.
 	static bool nextHeat;
 
+	// The CPU racers, as TruckBuilderCPU dresses them.
+	public static string[] cpuNames = { "Arctic Thunder", "Sick Trick", "Stinger", "The Reptile", "Construction Zone", "Zeus", "Bumble Bee", "Mud Slinger", "T-Wrecks", "Tornado", "Pyro", "Hat Trick" };
+
 	public const int RetryCost = 10;
 	public const int RetrysBeforePass = 3;
 
@@ -53,9 +56,8 @@ public class Tournament : MonoBehaviour
 		nextHeat = false;
 		if (newTournament)
 		{
-			string[] names = { "Arctic Thunder", "Sick Trick", "Stinger", "The Reptile", "Construction Zone", "Zeus", "Bumble Bee", "Mud Slinger", "T-Wrecks", "Tornado", "Pyro", "Hat Trick" };
-			int first = Options.currentLevel % (names.Length - 2);
-			racers = new string[] { Options.playerName, names[first], names[first + 1], names[first + 2] };
+			int first = Options.currentLevel % (cpuNames.Length - 2);
+			racers = new string[] { Options.playerName, cpuNames[first], cpuNames[first + 1], cpuNames[first + 2] };
 			ids = new int[] { 9, 0, 1, 2 };
 			round = Rounds == 1 ? 2 : 0;
 			retrys = 0;

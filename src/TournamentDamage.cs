@@ -23,10 +23,6 @@ public class TournamentDamage : MonoBehaviour
     public void Start()
 	{
         drive = (Drive)GameObject.Find("Truck 1").GetComponent(typeof(Drive));
-        // Outside career mode, each start clears the carried damage.
-        if (!Options.careerRace)
-            for (int i = 0; i < lastingDamage.Length; i++)
-                lastingDamage[i] = 0;
 	}
 	
 	public void Reset()

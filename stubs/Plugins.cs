@@ -37,12 +37,14 @@ public class Everyplay : MonoBehaviour
     {
         if (!recording) return;
         var path = System.IO.Path.Combine(Application.persistentDataPath, "thumbnail" + ++thumbnails + ".png");
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        System.IO.File.WriteAllBytes(path, new byte[0]);
         ThumbnailReadyAtFilePath?.Invoke(path);
     }
     public static void SetLowMemoryDevice(bool state) { }
     public static void LoadThumbnailFromFilePath(string filePath, ThumbnailLoadReadyDelegate successCallback, ThumbnailLoadFailedDelegate failureCallback)
     {
-        if (thumbnails > 0) { Debug.Log("Everyplay thumbnail loaded: " + filePath); successCallback(new Texture2D { name = filePath }); }
+        if (System.IO.File.Exists(filePath)) { Debug.Log("Everyplay thumbnail loaded: " + filePath); successCallback(new Texture2D { name = filePath }); }
         else failureCallback("no thumbnail at " + filePath);
     }
 }

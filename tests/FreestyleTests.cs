@@ -14,25 +14,42 @@ public class FreestyleTests
         Ground(false, wheel) + "frames 1; " + $"set \"Truck 1/{wheel}Col\" WheelCollider force {force}; " + Ground(true, wheel) + $"frames 2; set \"Truck 1/{wheel}Col\" WheelCollider force 0; frames 3; ";
 
     [Fact]
-    public void ATimedRunScoresTricksAndCrushesAndAddsItsPoints()
+    public void ATimedRunScoresTricksAndCrushesAddsItsPointsAndAWinOpensTheNextLevel()
     {
         var host = new HostRun();
-        var output = host.Run(ToRun + Ground(false, Wheels) + "frames 60; "
-            + "set \"Truck 1\" Transform rotation 90,0,0; frames 1; set \"Truck 1\" Transform rotation 180,0,0; frames 1; set \"Truck 1\" Transform rotation 270,0,0; frames 1; set \"Truck 1\" Transform rotation 0,0,0; frames 1; "
-            + Ground(true, Wheels) + "frames 2; collide \"Crush Car\" \"Truck 1\" 3; send \"Truck 1\" Reset; "
-            + Land("LF", 3000000) + "frames 6000; show; send \"Main Camera\" Next; frames 80; show");
-        Assert.Contains("Events: Backflip +50", output);
-        Assert.Contains("Events: Air 1.3s +13", output);
+        var backflip = "set \"Truck 1\" Transform rotation 90,0,0; frames 1; set \"Truck 1\" Transform rotation 180,0,0; frames 1; set \"Truck 1\" Transform rotation 270,0,0; frames 1; set \"Truck 1\" Transform rotation 0,0,0; frames 1; ";
+        var output = host.Run(ToRun + "press Accel; frames 2; get \"Truck 1/LFCol\" WheelCollider motorTorque; release Accel; " + Ground(false, Wheels) + "frames 60; "
+            + backflip + backflip + Ground(true, Wheels) + "frames 2; collide \"Crush Car\" \"Truck 1\" 3; send \"Truck 1\" Reset; "
+            + Land("LF", 3000000) + "frames 6000; show; send \"Main Camera\" Next; frames 80; show; send \"Main Camera\" Menu; frames 3; send \"UI Root (2D)\" LevelRight; show");
+        Assert.Contains("WheelCollider.motorTorque = 10.8", output);
+        Assert.Equal(2, output.Split("scene: Freestyle")[1].Split("Events: Backflip +50").Length - 1);
+        Assert.Contains("Events: Air 1.4s +14", output);
         Assert.Contains("Events: Crushed Car +10", output);
         Assert.Contains("Events: [FF0000]Reset Truck -5 points[-]", output);
         Assert.Contains("Broke LF", output);
-        Assert.Contains("Finish Menu/Total: 68.00", output);
-        Assert.Contains("Points Adder/Added: +68", output);
-        Assert.Equal("68", host.Pref("points"));
-        Assert.Equal("1", host.Pref("totalBackflips"));
+        Assert.Contains("Finish Menu/Total: 119.00", output);
+        Assert.Contains("Points Adder/Place: Finished 1 of 4", output);
+        Assert.Contains("Points Adder/Added: +119", output);
+        Assert.Equal("119", host.Pref("points"));
+        Assert.Equal("2", host.Pref("totalBackflips"));
         Assert.Equal("1", host.Pref("totalCrushed"));
         Assert.Equal("1", host.Pref("totalGames"));
-        Assert.StartsWith("68", host.Pref("bestScores"));
+        Assert.StartsWith("119", host.Pref("bestScores"));
+        // The run takes a second thumbnail; the won level opens the next.
+        Assert.Equal(2, output.Split("Everyplay Thumbnail ready").Length - 1);
+        Assert.StartsWith("1,0", host.Pref("levels"));
+        Assert.Contains("levelText: Race 2", output);
+        Assert.DoesNotContain("Locked", output.Split("scene: Main").Last());
+    }
+
+    [Fact]
+    public void APlayerNamedLikeACpuRacerIsPlacedByScore()
+    {
+        var host = new HostRun().Seed("playerName s Stinger");
+        var output = host.Run(ToRun + "frames 6000; send \"Main Camera\" Next; frames 80; show");
+        Assert.Contains("Points Adder/Place: Finished 4 of 4", output);
+        Assert.Null(host.Pref("totalWins"));
+        Assert.Null(host.Pref("levels"));
     }
 
     [Fact]

@@ -11,17 +11,21 @@ public class MultiplayerTests
         var output = new HostRun().Run(Room("p1", "p2", "p3") + "show; message p2 ready;True; message p3 ready;True; frames 60; "
             + "click 5 Lobby SelectTrack; send Lobby SetTrack; message p2 trackNumber;True;3; message p3 trackNumber;True;99; frames 60; show; "
             + "message p3 trackNumber;True;7; frames 60; "
-            + "message p2 ready;True; message p3 ready;True; frames 60; message p2 hostName;Ann; message p2 score;40; message p3 score;70; frames 6300; "
-            + "message p2 finished;True; frames 5; show; room leave p3; frames 5; show; send \"Live Score\" Intro; frames 3; show");
+            + "message p2 ready;True; message p3 ready;True; frames 60; message p2 hostName;Ann; message p2 score;35; message p3 score;15; frames 250; "
+            + "collide \"Crush Car\" \"Truck 1\" 3; frames 10; collide Car(Clone) \"Truck 1\" 3; frames 6050; message p2 score;45; "
+            + "message p2 finished;True; frames 5; show; room leave p3; frames 5; show; click \"Next Button\" \"Live Score\" Next; frames 60; show; send \"Live Score\" Intro; frames 3; show");
         var screens = output.Split("scene: ");
         Assert.Contains("statusLabel: Host", screens[1]);
         Assert.DoesNotContain("gotoTrack", screens[1]);
         Assert.Contains("sent to all: gotoTrack;", output);
-        Assert.Contains("Live Score/Player0: p3\n", screens[3].Replace("\r", ""));
-        Assert.Contains("Live Score/PlayerScore1: 40.0", screens[3]);
+        // The host's own row takes its truck's score, live and on the final board.
+        Assert.Contains("sent to all: scores;p2;35.0;p2;Ann;20.0;p1;p3;15.0;p3", output);
+        Assert.Contains("sent to all: scores;p2;45.0;p2;Ann;20.0;p1;p3;15.0;p3", output);
         Assert.DoesNotContain("Next Button", screens[3]);
         Assert.Contains("panel: UI Root (2D)/Next Button", screens[4]);
-        Assert.StartsWith("IntroScene", screens[5]);
+        Assert.Contains("Live Score/PlayerScore0: 45.0", screens[4]);
+        Assert.Contains("Points Adder/Place: Finished 2 of 3", screens[5]);
+        Assert.StartsWith("IntroScene", screens[6]);
     }
 
     [Fact]
@@ -29,7 +33,8 @@ public class MultiplayerTests
     {
         var output = new HostRun().Run(Room("p3", "p1", "p2") + "show; message p2 allReady;True; frames 60; show; message p1 allReady;True; frames 60; "
             + "click 4 Lobby SelectTrack; send Lobby SetTrack; frames 5; message p1 gotoTrack;abc; frames 5; show; message p1 gotoTrack;9; frames 5; "
-            + "message p1 ready;True; frames 300; message p1 scores;Ann;80.0;p1;Bob;20.0;p3;Cy;10.0;p2; message p1 hostQuit; frames 5; show; message p1 finished;True; frames 5; show");
+            + "message p1 ready;True; frames 300; message p1 scores;Ann;80.0;p1;Bob;20.0;p3;Cy;10.0;p2; message p1 hostQuit; frames 5; show; message p1 finished;True; frames 5; show; "
+            + "click \"Next Button\" \"Live Score\" Next; frames 60; show");
         var screens = output.Split("scene: ");
         Assert.Contains("statusLabel: Client", screens[1]);
         Assert.DoesNotContain("Select a Track", screens[2]);
@@ -39,5 +44,6 @@ public class MultiplayerTests
         Assert.Contains("Host Quit! Game ended", screens[4]);
         Assert.DoesNotContain("Next Button", screens[4]);
         Assert.Contains("panel: UI Root (2D)/Next Button", screens[5]);
+        Assert.Contains("Points Adder/Place: Finished 2 of 3", screens[6]);
     }
 }

@@ -4,9 +4,9 @@ using Xunit;
 
 public class RaceTests
 {
-    // Level 0 passed, so the race level 1 is open; touch controls.
+    // Level 0 passed, so the race level 1 is open; the default controls.
     static HostRun Player(int points = 0) =>
-        new HostRun().SeedArray("levels", "1" + string.Concat(Enumerable.Repeat(",0", 54))).Seed("useController i 1", "points i " + points);
+        new HostRun().SeedArray("levels", "1" + string.Concat(Enumerable.Repeat(",0", 54))).Seed("points i " + points);
 
     const string ToRace = "frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" LevelRight; send \"UI Root (2D)\" Play; frames 320; ";
     static string Lap(string truck) => $"trigger \"{truck}\" Finish; trigger \"{truck}\" Check1; trigger \"{truck}\" Check2; trigger \"{truck}\" Finish; ";
@@ -15,13 +15,16 @@ public class RaceTests
     public void WinningThreeHeatsPassesTheLevelAndPaysThePoints()
     {
         var host = Player();
-        var output = host.Run(ToRace + "press Accel; frames 2; get \"Truck 1/LFCol\" WheelCollider motorTorque; release Accel; " + Lap("Truck 1") + "frames 305; frames 320; "
+        var output = host.Run(ToRace + "press Accel; frames 2; get \"Truck 1/LFCol\" WheelCollider motorTorque; release Accel; set \"Truck 1/LF\" WheelPos damage 400000; "
+            + Lap("Truck 1") + "frames 305; frames 320; get \"Truck 1/LF\" WheelPos damage; "
             + Lap("Truck 1") + "frames 305; frames 320; " + Lap("Truck 1") + "frames 305; show; send \"Main Camera\" Menu; frames 2; show");
         Assert.Contains("panel: UI Root (2D)/Finish Menu", output);
         Assert.Equal("3", host.Pref("points"));
         Assert.Equal("1", host.Pref("tournamentsWon"));
         Assert.StartsWith("1,1,0", host.Pref("levels"));
         Assert.Contains("WheelCollider.motorTorque = 10.8", output);
+        // The damage carries to the next heat, less a tenth of maxDamage.
+        Assert.Contains("WheelPos.damage = 300000", output);
         Assert.Contains("scene: Main\nUI Root (2D)/Points: 3", output.Replace("\r", ""));
     }
 
