@@ -90,8 +90,12 @@ public static class Program
                 Component<UIInput>(w[1]).Type(w.Length > 2 ? w[2] : "");
                 break;
             case "select":
-                Component<UIPopupList>(w[1]).value = w[2];
-                break;
+                {
+                    var list = Component<UIPopupList>(w[1]);
+                    if (!list.items.Contains(w[2])) throw new ArgumentException(w[1] + " offers no " + w[2]);
+                    list.value = w[2];
+                    break;
+                }
             case "toggle":
                 Component<UIToggle>(w[1]).value = bool.Parse(w[2]);
                 break;

@@ -19,7 +19,7 @@ public static partial class Scenes
     }
 
     /// <summary>Blank previews of the 55 levels, as the menus instantiate them.</summary>
-    static GameObject[] LevelPreviews() => Enumerable.Range(0, Options.LevelCount).Select(i => Prefab(Obj("Level" + i))).ToArray();
+    static GameObject[] LevelPreviews() => Enumerable.Range(0, 55).Select(i => Prefab(Obj("Level" + i))).ToArray();
 
     static void IntroScene()
     {

@@ -57,11 +57,11 @@ public static class CareerResults
 			places[i] = ids[i] == 9 ? finish : next++;
 		}
 		for (int i = 0; i < racers.Length; i++)
-			points[i] += placePoints[Mathf.Clamp(places[i] - 1, 0, placePoints.Length - 1)];
+			points[i] += placePoints[places[i] - 1];
 		int[] order = new int[racers.Length];
 		for (int i = 0; i < order.Length; i++)
 			order[i] = i;
-		System.Array.Sort(order, (a, b) => points[b] != points[a] ? points[b].CompareTo(points[a]) : a.CompareTo(b));
+		System.Array.Sort(order, MostPointsFirst);
 		string[] sortedRacers = new string[racers.Length];
 		int[] sortedIds = new int[racers.Length];
 		int[] sortedPoints = new int[racers.Length];
@@ -79,6 +79,12 @@ public static class CareerResults
 		PlayerPrefsX.SetIntArray("careerSeasonPoints", sortedPoints);
 		Options.seasonRacers = sortedRacers;
 		return position;
+
+		// Most points first; equal points keep their saved order.
+		int MostPointsFirst(int a, int b)
+		{
+			return points[b] != points[a] ? points[b].CompareTo(points[a]) : a.CompareTo(b);
+		}
 	}
 
 	static int[] Shuffled(int count)
@@ -113,7 +119,7 @@ public static class CareerResults
 		bool[] goals = PlayerPrefsX.GetBoolArray("completedGoals", false, 3);
 		goals[0] = position <= UnityScript.Lang.UnityBuiltins.parseInt(Options.careerModeSponsor[3]);
 		goals[1] = PlayerPrefs.GetInt("sponsorWins", 0) >= UnityScript.Lang.UnityBuiltins.parseInt(Options.careerModeSponsor[4]);
-		goals[2] = PlayerPrefs.GetFloat("sponsorAvgFinish", 0) / PlayerPrefs.GetFloat("sponsorRacesCompleted", 1) <= float.Parse(Options.careerModeSponsor[5], System.Globalization.CultureInfo.InvariantCulture);
+		goals[2] = PlayerPrefs.GetFloat("sponsorAvgFinish", 0) / PlayerPrefs.GetFloat("sponsorRacesCompleted", 1) <= float.Parse(Options.careerModeSponsor[5]);
 		PlayerPrefsX.SetBoolArray("completedGoals", goals);
 		if (racesLeft - 1 <= 0)
 			PlayerPrefsX.SetBool("sponsorSigned", false);

@@ -24,25 +24,32 @@ public class MenuController : MonoBehaviour
 	public virtual void Start()
 	{
 		cashLabel.text = "$" + Options.careerModeMoney;
+		// The selected truck's wear, upgrades and part levels, as the shop sets them.
+		if (Options.careerModeOwned[0] || Options.careerModeOwned[1] || Options.careerModeOwned[2])
+			((ShopMenu)stateList[(int)MenuState.Shop]).UpdateTruck();
 		ChangeState(stateList[(int)MenuState.Info], null);
 		// A new career is shown the help step it has reached: buy a truck, sign up for a season,
 		// sign a sponsor (ShowRoomMenu, SeasonOptionsMenu and SponsorMenu move it on).
 		if (PlayerPrefsX.GetBool("newCareer", true))
 		{
 			if (!Options.careerModeOwned[0] && !Options.careerModeOwned[1] && !Options.careerModeOwned[2])
+			{
 				stateNum = 0;
+				helpLabel.text = "Welcome to your career!  Head to the show room and buy your first truck.";
+			}
+			else if (PlayerPrefs.GetInt("careerSeasonLength", 0) == 0)
+			{
+				stateNum = 1;
+				helpLabel.text = "Good Job! Head down to season options and sign up for your first season.";
+			}
 			else
-				stateNum = PlayerPrefs.GetInt("careerSeasonLength", 0) == 0 ? 1 : 2;
-			helpLabel.text = helpSteps[stateNum];
+			{
+				stateNum = 2;
+				helpLabel.text = "Great! Now go to the sponsor menu and sign a sponsor.";
+			}
 			helpMenu.SetActive(true);
 		}
 	}
-
-	static readonly string[] helpSteps = {
-		"Welcome to your career!  Head to the show room and buy your first truck.",
-		"Head down to season options and sign up for your first season.",
-		"Now go to the sponsor menu and sign a sponsor."
-	};
 
 	public virtual void ChangeState(State newState, GameObject menu)
 	{

@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class Options
 {
-	public const int LevelCount = 55;
-
 	public static int useController;
 	public static float sensitivity = 1;
 	public static bool useVibrate = true;
@@ -22,8 +20,8 @@ public class Options
 	public static bool fullVersion;
 	public static bool ownsAll;
 	public static int doublePoints = 1;
-	public static bool[] levels = new bool[LevelCount];
-	public static float[] bestScores = new float[LevelCount];
+	public static bool[] levels = new bool[55];
+	public static float[] bestScores = new float[55];
 	public static float totalDist;
 
 	public static int selectedTruck;
@@ -50,8 +48,8 @@ public class Options
 		selectedTrack = int.Parse(config[1]);
 		race = bool.Parse(config[3]);
 		currentLevel = int.Parse(config[4]);
-		opponentLevel[0] = float.Parse(config[5], System.Globalization.CultureInfo.InvariantCulture);
-		opponentLevel[1] = float.Parse(config[6], System.Globalization.CultureInfo.InvariantCulture);
+		opponentLevel[0] = float.Parse(config[5]);
+		opponentLevel[1] = float.Parse(config[6]);
 	}
 
 	/// <summary>The scene of the level set above: the race scene or the freestyle scene.</summary>
@@ -105,8 +103,8 @@ public class Options
 		fullVersion = PlayerPrefsX.GetBool("fullVersion", false);
 		ownsAll = PlayerPrefsX.GetBool("ownsAll", false);
 		doublePoints = PlayerPrefs.GetInt("doublePoints", 1);
-		levels = PlayerPrefsX.GetBoolArray("levels", false, LevelCount);
-		bestScores = PlayerPrefsX.GetFloatArray("bestScores", 0, LevelCount);
+		levels = PlayerPrefsX.GetBoolArray("levels", false, 55);
+		bestScores = PlayerPrefsX.GetFloatArray("bestScores", 0, 55);
 		selectedTruck = PlayerPrefs.GetInt("selectedTruck", 0);
 		selectedBody = PlayerPrefs.GetInt("selectedBody", 0);
 		rimColor = PlayerPrefsX.GetColor("rimColor", Color.white);
@@ -117,7 +115,6 @@ public class Options
 		{
 			int paints = truckPaint[i] != null ? truckPaint[i].Length : 1;
 			ownedTrucks[i] = PlayerPrefsX.GetBoolArray("Trucks" + (i + 1), false, paints);
-			if (ownedTrucks[i].Length < paints) System.Array.Resize(ref ownedTrucks[i], paints);
 			ownedTrucks[i][0] = true;
 		}
 		yield break;

@@ -9,8 +9,6 @@ using UnityEngine;
 [System.Serializable]
 public class Scoring : MonoBehaviour
 {
-	public const float CrushPoints = 10;
-
 	public WheelCollider[] wheels;
 	public RaceControl control;
 	public UITextList events;
@@ -151,7 +149,7 @@ public class Scoring : MonoBehaviour
 		if (done)
 			return;
 		crushed++;
-		Score("Crushed Car", CrushPoints);
+		Score("Crushed Car", 10);
 	}
 
 	public virtual void Text(string message)

@@ -38,7 +38,7 @@ public class Season : MonoBehaviour
 	public virtual void Start()
 	{
 		if (racing != null)
-			ShowSchedule(racing);
+			Select(racing);
 	}
 
 	public virtual void ShowSchedule(string name)

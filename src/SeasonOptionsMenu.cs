@@ -72,12 +72,10 @@ public class SeasonOptionsMenu : State
 	/// </summary>
 	public virtual void SignUp()
 	{
-		if (SeasonRunning)
-			return;
 		string[] season = seasons[index].Split(',');
 		PlayerPrefs.SetString("careerSeasonName", season[0]);
 		PlayerPrefs.SetInt("careerSeasonLength", XmlSeason.Load(season[0]).Races.Count);
-		PlayerPrefs.SetFloat("careerSeasonStrength", float.Parse(season[1], System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.SetFloat("careerSeasonStrength", float.Parse(season[1]));
 		string[] racers = new string[10];
 		int[] ids = new int[10];
 		int[] points = new int[10];

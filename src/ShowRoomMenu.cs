@@ -86,14 +86,14 @@ public class ShowRoomMenu : State
                 }
 
                 Options.careerModeOwned[0] = true;
-                // The newly bought truck becomes the selection. The purchase is saved as owned
-                // when Setup next runs.
+                // The newly bought truck becomes the selection. The purchase, the selection and
+                // the money are saved right away.
                 Options.selectedChassis = 0;
+                PlayerPrefsX.SetBoolArray("careerModeOwned", Options.careerModeOwned);
+                PlayerPrefs.SetInt("careerSelectedChassis", Options.selectedChassis);
 
                 Options.careerModeMoney -= 35000;
                 cashLabel.text = "$" + Options.careerModeMoney;
-                // Money is saved right away. The owned flags are only saved in Setup, through
-                // Enter.
                 PlayerPrefs.SetInt("careerModeMoney", Options.careerModeMoney);
 
                 // Only on a new career does the first purchase show the help hint, advance the

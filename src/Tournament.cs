@@ -22,9 +22,6 @@ public class Tournament : MonoBehaviour
 	// The CPU racers, as TruckBuilderCPU dresses them.
 	public static string[] cpuNames = { "Arctic Thunder", "Sick Trick", "Stinger", "The Reptile", "Construction Zone", "Zeus", "Bumble Bee", "Mud Slinger", "T-Wrecks", "Tornado", "Pyro", "Hat Trick" };
 
-	public const int RetryCost = 10;
-	public const int RetrysBeforePass = 3;
-
 	public int[][] racePairing = { new int[] { 0, 1 }, new int[] { 0, 2 }, new int[] { 0, 3 } };
 	public GameObject buyPoints;
 	public GameObject levelPass;
@@ -152,14 +149,15 @@ public class Tournament : MonoBehaviour
 			finishMenu.SetActive(true);
 			return;
 		}
-		if (retrys >= RetrysBeforePass)
+		// The level pass is offered from the third retry on; a retry after the first costs 10 points.
+		if (retrys >= 3)
 			levelPass.SetActive(true);
-		if (retrys > 0 && Options.points < RetryCost)
+		if (retrys > 0 && Options.points < 10)
 		{
 			buyPoints.SetActive(true);
 			return;
 		}
-		retryLabel.text = retrys == 0 ? "Retry" : "Retry: " + RetryCost + " points";
+		retryLabel.text = retrys == 0 ? "Retry" : "Retry: 10 points";
 		retryMenu.SetActive(true);
 	}
 
@@ -168,9 +166,7 @@ public class Tournament : MonoBehaviour
 	{
 		if (retrys > 0)
 		{
-			if (Options.points < RetryCost)
-				return;
-			Options.points -= RetryCost;
+			Options.points -= 10;
 			PlayerPrefs.SetInt("points", Options.points);
 		}
 		retrys++;

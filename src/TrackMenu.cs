@@ -9,8 +9,6 @@ using UnityEngine;
 [System.Serializable]
 public class TrackMenu : MonoBehaviour
 {
-	public const int FreeLevels = 10;
-
 	public GameObject currentTrack;
 	public GameObject[] levels;
 	public UIPopupList levelType;
@@ -73,7 +71,7 @@ public class TrackMenu : MonoBehaviour
 
 	public static bool Locked(int level)
 	{
-		return (level > 0 && !Options.levels[level - 1]) || (level >= FreeLevels && !Options.fullVersion);
+		return (level > 0 && !Options.levels[level - 1]) || (level >= 10 && !Options.fullVersion);
 	}
 
 	/// <summary>Reads the level's TrackConfig into Options and shows its preview, as CustomCreator does.</summary>
@@ -91,7 +89,7 @@ public class TrackMenu : MonoBehaviour
 		levelText.text = (Options.race ? "Race " : "Freestyle ") + (levelNumber + 1);
 		bestScore.text = Options.race ? "" : Options.bestScores[Options.currentLevel].ToString("f2");
 		locked.SetActive(Locked(Options.currentLevel));
-		buyFull.SetActive(!Options.fullVersion && Options.currentLevel >= FreeLevels);
+		buyFull.SetActive(!Options.fullVersion && Options.currentLevel >= 10);
 	}
 
 	public virtual void Play()

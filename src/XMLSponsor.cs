@@ -53,6 +53,7 @@ public class XMLSponsor {
 /// </summary>
 [System.Serializable]
 public class Sponsor{
+	
 	public string name;
 	public float minPrestige;
 	public float maxPrestige;

@@ -91,11 +91,12 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
+/// <summary>A toggle: until its Start it takes a value silently; after that a change notifies onChange.</summary>
 public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    bool state;
+    bool state, started;
     public bool value
     {
         get => state;
@@ -103,9 +104,11 @@ public class UIToggle : MonoBehaviour
         {
             if (state == value) return;
             state = value;
-            EventDelegate.Notify(ref current, this, onChange);
+            if (started) EventDelegate.Notify(ref current, this, onChange);
         }
     }
+
+    public void Start() => started = true;
 }
 
 public class UIPopupList : MonoBehaviour
@@ -207,19 +210,19 @@ public abstract class UITweener : MonoBehaviour
 public class TweenAlpha : UITweener
 {
     public float from = 1, to = 1;
-    public float value;
 
     protected override void Sample(float factor)
     {
-        value = Mathf.Lerp(from, to, factor);
         var widget = GetComponent<UIWidget>();
-        if (widget) widget.alpha = value;
+        if (widget) widget.alpha = Mathf.Lerp(from, to, factor);
     }
 
+    /// <summary>Fades the widget on go from its alpha now to alpha.</summary>
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
         var tween = Begin<TweenAlpha>(go, duration);
-        tween.from = tween.value;
+        var widget = go.GetComponent<UIWidget>();
+        tween.from = widget ? widget.alpha : 1;
         tween.to = alpha;
         return tween;
     }

@@ -239,6 +239,5 @@ public class S_Deformable : MonoBehaviour
 public class SmoothFollow : MonoBehaviour
 {
     public Transform target;
-    public int sets;
-    public void Set() => sets++;
+    public void Set() { }
 }

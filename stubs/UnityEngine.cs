@@ -234,7 +234,6 @@ namespace UnityEngine
         /// <summary>Run once after the scene being built has woken (what a scene's own start-up does).</summary>
         public static Action afterBuild;
         internal static string pendingLevel;
-        public static int frameCount;
         public static event Action FrameEnded;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float time, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
@@ -474,7 +473,6 @@ namespace UnityEngine
             foreach (var mb in Live(live)) Guard(() => Call(mb, "LateUpdate"));
             foreach (var d in doomed.ToList())
                 if (d.time <= Time.time) { doomed.Remove(d); DestroyNow(d.obj); }
-            frameCount++;
             FrameEnded?.Invoke();
             Time.Tick();
             if (pendingLevel != null) { var l = pendingLevel; pendingLevel = null; LoadScene(l); }
@@ -744,7 +742,7 @@ namespace UnityEngine
 
     public struct JointSpring
     {
-        public float spring, damper, targetPosition;
+        public float spring;
     }
 
     public struct WheelFrictionCurve
@@ -803,8 +801,7 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public Shader shader { get; set; }
-        public readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetTexture(string propertyName, Texture texture) => textures[propertyName] = texture;
+        public void SetTexture(string propertyName, Texture texture) { }
     }
 
     public class Shader : Object

@@ -22,7 +22,7 @@ public class OptionsTests
         Assert.Equal(1, Options.doublePoints);
         Assert.Equal(1f, Options.sensitivity);
         Assert.True(Options.useSound && Options.useVibrate);
-        Assert.Equal(Options.LevelCount, Options.levels.Length);
+        Assert.Equal(55, Options.levels.Length);
         Assert.Equal(new[] { true, false, false, false, false }, Options.ownedBodies);
         Assert.True(Options.ownedTrucks[4][0]);
         Assert.False(Options.fullVersion);
