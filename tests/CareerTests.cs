@@ -1,33 +1,42 @@
 using Xunit;
+using static HostRun;
 
 public class CareerTests
 {
-    const string NewCareer = "frames 200; click Career Intro Career; click New Intro New; click Easy Intro LevelSet; frames 3; send MenuController CloseHelp; ";
-    const string LoadCareer = "frames 200; click Career Intro Career; click Load Intro Load; frames 3; ";
     const string BuyTiger = "send MenuController Tab ShowRoom; click TigerBuySell MenuController:ShowRoomMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; send MenuController CloseHelp; ";
     const string SignUp = "send MenuController Tab SeasonOptions; send MenuController SignUp; send MenuController CloseHelp; ";
     const string Sponsor = "send MenuController Tab Sponsor; frames 20; send 0 OnClick; send MenuController AcceptSponsor; send MenuController CloseHelp; ";
-    const string Lap = "trigger \"Truck 1\" Finish; trigger \"Truck 1\" Check1; trigger \"Truck 1\" Check2; trigger \"Truck 1\" Finish; ";
+    const string Hub = NewCareer + BuyTiger + SignUp + Sponsor;
+    const string UpgradeEngine = "send MenuController Tab Shop; click EngineNext MenuController:ShopMenu GetClicked; click EngineUpgrade MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; ";
+    const string GoToTrack = "click \"Go To Track\" MenuController GoToTrack; ";
 
     [Fact]
-    public void ANewCareerBuysSignsUpgradesRenamesAndGoesToTheTrack()
+    public void ANewCareerBuysATruckSignsUpAndASponsorAndGoesToTheTrack()
     {
         var host = new HostRun();
-        var output = host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom; "
-            + "send MenuController Tab Shop; click EngineNext MenuController:ShopMenu GetClicked; click EngineUpgrade MenuController:ShopMenu ButtonCheck; frames 2; send MenuController Yes; frames 3; "
-            + "send MenuController Tab Sponsor; show; send MenuController Tab GameOptions; input nameInput Rex; send MenuController Tab Info; show; click \"Go To Track\" MenuController GoToTrack; frames 3; show");
+        var output = host.Run(Hub + "send MenuController Tab Info; show; " + GoToTrack + "frames 3; show");
         Assert.Equal("1,0,0", host.Pref("careerModeOwned"));
-        Assert.Equal("1,0,0,0", host.Pref("tigerUpgrades"));
         Assert.Equal("Short1", host.Pref("careerSeasonName"));
         Assert.StartsWith("The Reptile,", host.Pref("careerModeSponsor"));
-        Assert.EndsWith(",Rex", host.Pref("careerSeasonRacers"));
-        Assert.Contains("Sponsor Menu/goalTwo: Win goal is 1 win(s). You currently have 0 win(s).", output);
-        Assert.Contains("Sponsor Menu/eventPay: $500", output);
         Assert.Contains("Info Menu/track: Dallas, TX", output);
         Assert.Contains("panel: UI Root (2D)/Go To Track", output);
         Assert.Contains("scene: Race", output);
-        // 100000 - 35000 (Tiger) - 5330 (engine) - 200 (entry fee)
-        Assert.Equal("59470", host.Pref("careerModeMoney"));
+        // 100000 - 35000 (Tiger) - 200 (entry fee)
+        Assert.Equal("64800", host.Pref("careerModeMoney"));
+    }
+
+    [Fact]
+    public void TheShopUpgradesForMoneyTheSponsorShowsItsGoalsAndTheOptionsKeepTheSoundAndRenameTheRacer()
+    {
+        var host = new HostRun();
+        var output = host.Run(Hub + UpgradeEngine + "send MenuController Tab Sponsor; show; send MenuController Tab GameOptions; frames 1; input nameInput Rex");
+        Assert.Equal("1,0,0,0", host.Pref("tigerUpgrades"));
+        // 100000 - 35000 (Tiger) - 5330 (engine)
+        Assert.Equal("59670", host.Pref("careerModeMoney"));
+        Assert.Contains("Sponsor Menu/goalTwo: Win goal is 1 win(s). You currently have 0 win(s).", output);
+        Assert.Contains("Sponsor Menu/eventPay: $500", output);
+        Assert.Equal("1", host.Pref("useSound"));
+        Assert.EndsWith(",Rex", host.Pref("careerSeasonRacers"));
     }
 
     [Fact]
@@ -43,14 +52,19 @@ public class CareerTests
     }
 
     [Fact]
-    public void AThreeEventSeasonIsRecordedToItsEnd()
+    public void AThreeEventSeasonIsRecordedToItsEndWithTheTruckKeptAcrossRestarts()
     {
         var host = new HostRun();
-        host.Run(NewCareer + BuyTiger + SignUp + Sponsor + "send MenuController Tab ShowRoom");
-        var output = host.Run(LoadCareer + "click \"Go To Track\" MenuController GoToTrack; frames 320; " + Lap + "frames 305; send \"Main Camera\" Menu; frames 3; "
-            + "click \"Go To Track\" MenuController GoToTrack; frames 200; frames 6000; send \"Main Camera\" Next; frames 80; send \"Main Camera\" Menu; frames 3; "
-            + "click \"Go To Track\" MenuController GoToTrack; frames 320; trigger CPU Finish; trigger CPU Check1; trigger CPU Check2; trigger CPU Finish; frames 400; send \"Main Camera\" Menu; frames 3; "
+        host.Run(Hub + UpgradeEngine);
+        var first = host.Run(LoadCareer + GoToTrack + "frames 320; press Accel; frames 2; get \"Truck 1/LFCol\" WheelCollider motorTorque; release Accel; "
+            + "set \"Truck 1/LF\" WheelPos damage 400000; " + Lap("Truck 1") + "frames 305; send \"Main Camera\" Menu; frames 3");
+        var output = host.Run(LoadCareer + "get fSuspBar UISlider value; " + GoToTrack + "frames 200; get \"Truck 1/LF\" WheelPos damage; frames 6000; send \"Main Camera\" Next; frames 80; send \"Main Camera\" Menu; frames 3; "
+            + GoToTrack + "frames 320; " + Lap("CPU") + "frames 400; send \"Main Camera\" Menu; frames 3; "
             + "show; send MenuController Tab Stats; show");
+        // The Tiger bought in the new career, its Performance engine and its wear last across restarts.
+        Assert.Contains("motorTorque = 11.696", first);
+        Assert.DoesNotContain("fSuspBar UISlider.value = 1", output);
+        Assert.DoesNotContain("WheelPos.damage = 0", output);
         Assert.Contains("Info Menu/track: Season Ended", output);
         Assert.Contains("Stats Menu/seasons: 1", output);
         Assert.Equal("3", host.Pref("seasonRaceNum"));
@@ -62,7 +76,7 @@ public class CareerTests
     [Fact]
     public void TheStandingsKeepRacersIdsAndPointsSortedTogether()
     {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-standings-" + System.Guid.NewGuid().ToString("N")));
+        FreshData();
         PlayerPrefsX.SetStringArray("careerSeasonRacers", new[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "Me" });
         PlayerPrefsX.SetIntArray("careerSeasonPlayerId", new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 });
         PlayerPrefsX.SetIntArray("careerSeasonPoints", new[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 10 });

@@ -1,10 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 public class FreestyleTests
 {
-    const string ToRun = "frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" Play; frames 200; ";
     static readonly string[] Wheels = { "LF", "RF", "LR", "RR" };
 
     static string Ground(bool grounded, params string[] wheels) =>
@@ -94,7 +94,7 @@ public class InRaceOptionsTests
     public void TheInRaceOptionsMenuSavesControlsSoundReflectionsAndSensitivity()
     {
         var host = new HostRun();
-        var output = host.Run("frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" Play; frames 200; send \"Truck 1\" Pause; send Timer OptionsMenu; frames 1; "
+        var output = host.Run(ToRun + "send \"Truck 1\" Pause; send Timer OptionsMenu; frames 1; "
             + "select \"Control Type\" Touch; toggle Sound false; toggle Reflections false; select \"Control Type\" \"Tilt & Touch\"; slide Sensitivity 0.75; show; "
             + "send Timer OptionsMenu; send Timer Quit; frames 3; show");
         Assert.Contains("panel: UI Root (2D)/Options Menu", output);

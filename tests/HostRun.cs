@@ -10,7 +10,25 @@ using Xunit;
 
 public sealed class HostRun
 {
-    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    // What a player types to reach a place, shared by the tests.
+    public const string ToMain = "frames 200; send Intro Single; frames 3; ";
+    public const string ToRun = ToMain + "send \"UI Root (2D)\" Play; frames 200; ";
+    public const string ToRace = ToMain + "send \"UI Root (2D)\" LevelRight; send \"UI Root (2D)\" Play; frames 320; ";
+    public const string NewCareer = "frames 200; click Career Intro Career; click New Intro New; click Easy Intro LevelSet; frames 3; send MenuController CloseHelp; ";
+    public const string LoadCareer = "frames 200; click Career Intro Career; click Load Intro Load; frames 3; ";
+    public static string Lap(string truck) => $"trigger \"{truck}\" Finish; trigger \"{truck}\" Check1; trigger \"{truck}\" Check2; trigger \"{truck}\" Finish; ";
+
+    public readonly string DataPath = NewDataPath();
+
+    static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>A fresh data folder for a test that runs the game's code in this process.</summary>
+    public static string FreshData()
+    {
+        var path = NewDataPath();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", path);
+        return path;
+    }
     public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
 
     /// <summary>Runs the commands; refusals: commands that are meant to be refused with an error line.</summary>

@@ -5,7 +5,10 @@ public class IntroTests
     [Fact]
     public void TheLogoGivesWayToTheMainMenu()
     {
-        var output = new HostRun().Run("frames 300; show");
+        var output = new HostRun().Run("frames 75; get Texture UITexture alpha; frames 225; show");
+        // Halfway through the fade-out the logo is neither shown nor gone.
+        var alpha = float.Parse(System.Text.RegularExpressions.Regex.Match(output, "alpha = (.*)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.InRange(alpha, 0.1f, 0.9f);
         Assert.Contains("panel: UI Root (2D)/Main Menu", output);
         Assert.DoesNotContain("Logo", output);
     }

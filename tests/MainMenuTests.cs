@@ -1,9 +1,8 @@
 using Xunit;
+using static HostRun;
 
 public class MainMenuTests
 {
-    const string ToMain = "frames 200; send Intro Single; frames 3; ";
-
     [Fact]
     public void ABodyBoughtWithPointsIsOwnedAfterARestart()
     {
@@ -54,7 +53,7 @@ public class PaidPurchaseTests
     public void NoCommandReachesWhatOnlyAPaidPurchaseDoes()
     {
         var host = new HostRun();
-        var output = host.Run("frames 200; send Intro Single; frames 3; send 3dCam OwnsAll; select \"Level Type\" Pro; send \"UI Root (2D)\" BuyFull; "
+        var output = host.Run(ToMain + "send 3dCam OwnsAll; select \"Level Type\" Pro; send \"UI Root (2D)\" BuyFull; "
             + "send \"Buy Full\" UseItem full_version; send Store UseItem 1000_points", refusals: true);
         Assert.Equal(4, output.Split("error: no button on screen runs").Length - 1);
         Assert.Null(host.Pref("fullVersion"));
@@ -70,7 +69,7 @@ public class PaidPurchaseTests
     [Fact]
     public void APaidFullUpgradesPurchaseUnlocksEverythingAndIsOfferedToANewCareer()
     {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-paid-" + System.Guid.NewGuid().ToString("N")));
+        FreshData();
         GoogleIAB.PayForTest(true);
         var output = new System.IO.StringWriter();
         try

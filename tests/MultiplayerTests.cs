@@ -12,15 +12,16 @@ public class MultiplayerTests
             + "click 5 Lobby SelectTrack; send Lobby SetTrack; message p2 trackNumber;True;3; message p3 trackNumber;True;99; frames 60; show; "
             + "message p3 trackNumber;True;7; frames 60; "
             + "message p2 ready;True; message p3 ready;True; frames 60; message p2 hostName;Ann; message p2 score;35; message p3 score;15; frames 250; "
-            + "collide \"Crush Car\" \"Truck 1\" 3; frames 10; collide Car(Clone) \"Truck 1\" 3; frames 6050; message p2 score;45; "
+            + "collide \"Crush Car\" \"Truck 1\" 3; frames 10; collide Car(Clone) \"Truck 1\" 3; "
+            + "frames 5859; collide Car(Clone) \"Truck 1\" 3; frames 200; message p2 score;45; "
             + "message p2 finished;True; frames 5; show; room leave p3; frames 5; show; click \"Next Button\" \"Live Score\" Next; frames 60; show; send \"Live Score\" Intro; frames 3; show");
         var screens = output.Split("scene: ");
         Assert.Contains("statusLabel: Host", screens[1]);
         Assert.DoesNotContain("gotoTrack", screens[1]);
         Assert.Contains("sent to all: gotoTrack;", output);
-        // The host's own row takes its truck's score, live and on the final board.
+        // The host's own row takes its truck's score, live and at the finish (a car crushed after the last live board).
         Assert.Contains("sent to all: scores;p2;35.0;p2;Ann;20.0;p1;p3;15.0;p3", output);
-        Assert.Contains("sent to all: scores;p2;45.0;p2;Ann;20.0;p1;p3;15.0;p3", output);
+        Assert.Contains("sent to all: scores;p2;45.0;p2;Ann;30.0;p1;p3;15.0;p3", output);
         Assert.DoesNotContain("Next Button", screens[3]);
         Assert.Contains("panel: UI Root (2D)/Next Button", screens[4]);
         Assert.Contains("Live Score/PlayerScore0: 45.0", screens[4]);

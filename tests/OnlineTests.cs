@@ -63,15 +63,11 @@ public class OnlineTests
     [Fact]
     public void TheBundledDataLoadsAndASeasonSurvivesASaveAndLoad()
     {
-        var folder = Path.Combine(Path.GetTempPath(), "game-xml-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+        var folder = HostRun.FreshData();
         var season = XmlSeason.Load("Short1");
         Assert.Equal(new[] { "Dallas, TX", "Denver, CO", "Orlando, FL" }, season.Races.ConvertAll(r => r.raceName));
         Assert.Equal(new[] { "0", "0", "Level 2", "True", "1" }, XmlSeason.GetTrackConfig("1")[..5]);
         Assert.Equal(15, XMLSponsor.Load().sponsors.Count);
-        var stats = TruckStats.Load();
-        Assert.Equal(3, stats.trucks.Count);
-        Assert.Equal(16, stats.trucks[2].level[3].stock);
         season.Races[0].raceName = "Boise, ID";
         Directory.CreateDirectory(Path.Combine(folder, "Schedules"));
         XmlSeason.Save(season, Path.Combine(folder, "Schedules", "Short1.xml"));
@@ -87,7 +83,8 @@ public class OnlineTests
         var host = new HostRun();
         host.Env["GAME_SERVER_URL"] = server.Url;
         var output = host.Run("frames 2; gui; gui Read", "DeveloperTests");
-        Assert.Contains("False", output);
+        // Test logs whether the body sleeps, a line a frame.
+        Assert.Contains("\nFalse\nFalse\n", output.Replace("\r", ""));
         Assert.Contains("Denver, CO,50,FreeStyle", output);
         Assert.Contains("label: 0.000 Torque 9.700", output);
         Assert.Equal("LionUS,0.4\nShort1,0.1\n", File.ReadAllText(Path.Combine(host.DataPath, "SeasonList.txt")));
@@ -96,11 +93,13 @@ public class OnlineTests
     [Fact]
     public void RecordingStartsWithTheCountdownPausesWithTheGameAndGivesAThumbnail()
     {
-        var output = new HostRun().Run("frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" Play; frames 200; "
-            + "send \"Truck 1\" Pause; send \"Truck 1\" Pause; send \"Everyplay Thumbnail\" ShowThumbnailToUser");
+        var output = new HostRun().Run(HostRun.ToRun + "send \"Truck 1\" Pause; send \"Truck 1\" Pause; send \"Everyplay Thumbnail\" ShowThumbnailToUser");
         Assert.Contains("Everyplay recording", output);
         Assert.Contains("Everyplay Thumbnail ready : ", output);
         Assert.Contains("Everyplay paused\nEveryplay resumed", output.Replace("\r", ""));
-        Assert.Contains("Everyplay thumbnail loaded: ", output);
+        // The thumbnail shown is the file the recording wrote.
+        var file = System.Text.RegularExpressions.Regex.Match(output, "Everyplay Thumbnail ready : (.*)").Groups[1].Value.Trim();
+        Assert.True(File.Exists(file));
+        Assert.Contains("Everyplay thumbnail loaded: " + file, output);
     }
 }

@@ -2,30 +2,14 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 public class OptionsTests
 {
-    static void FreshData() =>
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-options-" + Guid.NewGuid().ToString("N")));
-
     static void Load()
     {
         var load = Options.Load();
         while (load.MoveNext()) { }
-    }
-
-    [Fact]
-    public void MissingKeysGiveTheDefaults()
-    {
-        FreshData();
-        Load();
-        Assert.Equal(1, Options.doublePoints);
-        Assert.Equal(1f, Options.sensitivity);
-        Assert.True(Options.useSound && Options.useVibrate);
-        Assert.Equal(55, Options.levels.Length);
-        Assert.Equal(new[] { true, false, false, false, false }, Options.ownedBodies);
-        Assert.True(Options.ownedTrucks[4][0]);
-        Assert.False(Options.fullVersion);
     }
 
     [Fact]

@@ -1,15 +1,13 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 public class RaceTests
 {
     // Level 0 passed, so the race level 1 is open; the default controls.
     static HostRun Player(int points = 0) =>
         new HostRun().SeedArray("levels", "1" + string.Concat(Enumerable.Repeat(",0", 54))).Seed("points i " + points);
-
-    const string ToRace = "frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" LevelRight; send \"UI Root (2D)\" Play; frames 320; ";
-    static string Lap(string truck) => $"trigger \"{truck}\" Finish; trigger \"{truck}\" Check1; trigger \"{truck}\" Check2; trigger \"{truck}\" Finish; ";
 
     [Fact]
     public void WinningThreeHeatsPassesTheLevelAndPaysThePoints()
@@ -56,22 +54,21 @@ public class RaceTests
     public void TheCpuEngineFollowsTheSummedEngineLevels()
     {
         var cpu = new GameObject("CPU").AddComponent<CPUDrive>();
-        Options.engineLevel = new[] { 8, 8, 8, 9 };
-        cpu.Engine();
-        Assert.Equal(11.04f, cpu.torque);
         Options.engineLevel = new[] { 0, 0, 0, 3 };
         cpu.Engine();
         Assert.Equal(10f, cpu.torque);
+        Options.engineLevel = new[] { 8, 8, 8, 9 };
+        cpu.Engine();
+        Assert.Equal(11.04f, cpu.torque);
+        // A sum with no table entry leaves the torque as it was.
         Options.engineLevel = new[] { 40, 40, 40, 40 };
         cpu.Engine();
-        Assert.Equal(10f, cpu.torque);
+        Assert.Equal(11.04f, cpu.torque);
     }
 }
 
 public class ControlTests
 {
-    const string ToRace = "frames 200; send Intro Single; frames 3; send \"UI Root (2D)\" LevelRight; send \"UI Root (2D)\" Play; frames 320; ";
-
     [Fact]
     public void TiltSteersAndTheMogaControllerDrivesPausesAndSwitchesCameras()
     {

@@ -1,14 +1,14 @@
 using System.Linq;
 using Xunit;
+using static HostRun;
 
 public class SeasonTests
 {
-    const string ToMain = "frames 200; send Intro Single; frames 3; ";
     const string Editor = "activate \"Season Editor\"; send \"Season Editor\" AddMenu; ";
     static string Add(string city, string prize) => $"input addCity \"{city}\"; input addPrize {prize}; send \"Season Editor\" AddEvent; ";
 
     [Fact]
-    public void ACustomSeasonIsMadeKeptAndItsFirstEventRacedAndPaid()
+    public void ACustomSeasonIsMadeKeptAndItsEventsRacedInTurn()
     {
         var host = new HostRun();
         host.Run(ToMain + Editor + "send \"Season Editor\" LevelRight; " + Add("Dallas, TX", "20") + "select \"Editor Level Type\" Semi-Pro; "
@@ -16,12 +16,14 @@ public class SeasonTests
             + "send \"Season Editor\" ToCustomMain; send \"Season Editor\" EditEvent; send \"Season Editor\" EventRight; input editCity \"Boise, ID\"; send \"Season Editor\" AddEvent; "
             + "send \"Season Editor\" ToCustomMain; send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent");
         var output = host.Run(ToMain + "send Season Select Custom1; show; send Season Race; frames 320; "
-            + "trigger \"Truck 1\" Finish; trigger \"Truck 1\" Check1; trigger \"Truck 1\" Check2; trigger \"Truck 1\" Finish; frames 305; send \"Main Camera\" Menu; frames 3; show");
+            + Lap("Truck 1") + "frames 305; send \"Main Camera\" Menu; frames 3; show; send Season Race; frames 3; show");
         Assert.Contains("Season/Schedule: 1. Boise, ID  Race  Level 11  Prize 30", output);
         Assert.Contains("Season/Schedule: 2. Austin, TX  Race  Level 11  Prize 40", output);
         Assert.DoesNotContain("Dallas", output);
         Assert.Contains("Season/Next Event: Next: 2. Austin, TX", output);
         Assert.Equal("1", host.Pref("points"));
+        // Back in Main, the running season's next event is raced.
+        Assert.StartsWith("Race", output.Split("scene: ").Last());
     }
 
     [Fact]
