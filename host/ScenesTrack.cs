@@ -217,6 +217,7 @@ public static partial class Scenes
         Wire(timer.bar.onChange, timer, "SetSensitivity");
         timer.label = Label("Sensitivity Label", timer.gameMenu[5], "Sensitivity");
         timer.finishMenu = Panel("Finish Menu", ui);
+        timer.gShare = Button("Share", timer.finishMenu, timer, "GPlusShare", active: false);
         Fill(timer, ui);
         var thumbnail = Button("Everyplay Thumbnail", ui);
         Add<MeshRenderer>(thumbnail);

@@ -48,7 +48,7 @@ public class OnlineTests
         Assert.Equal(14, Directory.GetFiles(Path.Combine(host.DataPath, "Schedules")).Length);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", host.DataPath);
         Assert.Equal("Server Sponsor", XMLSponsor.Load().sponsors[15].name);
-        var career = host.Run("frames 200; click Career Intro Career; click New Intro New; click Easy Intro LevelSet; frames 3; send MenuController Tab SeasonOptions; show");
+        var career = host.Run(HostRun.NewCareer + "send MenuController Tab SeasonOptions; show");
         Assert.Contains("Season Menu/seasonName: LionUS", career);
     }
 
