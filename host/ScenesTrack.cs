@@ -174,6 +174,7 @@ public static partial class Scenes
         tourn.finishMenu = Panel("Finish Menu", ui);
         Button("Menu", tourn.finishMenu, raceBuilder, "Menu");
         tourn.buyPoints = Panel("Buy Points", ui);
+        Button("Menu", tourn.buyPoints, raceBuilder, "Menu");
         tourn.levelPass = Panel("LevelPass", ui);
         var store = Obj("Tournament Store", ui);
         var purchase = Add<PurchaseTourn>(store);

@@ -32,7 +32,8 @@ public class RaceTests
         var host = Player(points: 15);
         var output = host.Run(ToRace + Lap("CPU") + "frames 400; show; send \"Main Camera\" Retry; frames 320; "
             + Lap("CPU") + "frames 400; show; send \"Main Camera\" Retry; frames 320; trigger \"Truck 1\" DQ; frames 200; show; "
-            + "send \"Tournament Store\" InitBilling 1000_points; frames 5; show");
+            + "send \"Tournament Store\" InitBilling 1000_points; frames 5; show; "
+            + "send \"Main Camera\" Menu; frames 3; show; send \"UI Root (2D)\" LevelRight; send \"UI Root (2D)\" Play; frames 10; show");
         var screens = output.Split("scene: Race");
         Assert.Contains("Retry Label: Retry\n", screens[1].Replace("\r", ""));
         Assert.Contains("Retry Label: Retry: 10 points", screens[2]);
@@ -41,6 +42,10 @@ public class RaceTests
         Assert.Contains("Billing: 1000_points not paid", output);
         Assert.Contains("panel: UI Root (2D)/Buy Points", screens[4]);
         Assert.Equal("5", host.Pref("points"));
+        // Buy Points' Menu leads out with the level not passed; Play starts a new tournament.
+        Assert.Contains("scene: Main\nUI Root (2D)/Points: 5", output.Replace("\r", ""));
+        Assert.StartsWith("1,0", host.Pref("levels"));
+        Assert.Contains("Round0: Player vs Sick Trick  Next", screens[5]);
     }
 
     [Fact]
