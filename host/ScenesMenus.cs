@@ -31,8 +31,8 @@ public static partial class Scenes
         foreach (var b in new[] { "LevelLeft", "LevelRight", "Play" }) Button(b, root, tracks, b);
         Fill(tracks, root);
 
-        // The truck menu is shown when the scene loads and hidden by it, as the menu scene does.
-        var truckObj = Obj("Truck Menu", root);
+        // The truck menu is hidden until Customise shows it.
+        var truckObj = Obj("Truck Menu", root, false);
         var truck = Add<TruckMenu>(truckObj);
         truck.main = main;
         truck.bodies = Enumerable.Range(0, 5).Select(i => Obj("Body" + i, truckObj, false)).ToArray();
@@ -52,7 +52,6 @@ public static partial class Scenes
         Activates("Customise", root, truckObj);
         Activates("Back", truckObj, truckObj, false);
         Fill(truck, truckObj);
-        PlayerLoop.afterBuild = () => truckObj.SetActive(false);
 
         var store = Obj("Store", root);
         var listener = Add<PurchaseListener>(store);

@@ -99,7 +99,7 @@ public class CPUDrive : MonoBehaviour
 		
 		
 		
-		float steer = Mathf.Clamp(localPoint.x/-transform.position.magnitude, -1f, 1f);
+		float steer = Mathf.Clamp(localPoint.x/-localPoint.magnitude, -1f, 1f);
 		// Throttle falls as the target moves off-axis and as steering grows.
 		float throttle = (-localPoint.z / localPoint.magnitude)-Mathf.Abs(steer);
 		

@@ -28,6 +28,8 @@ public class CombineMesh : MonoBehaviour {
 		
 		((MeshFilter)transform.GetComponent(typeof(MeshFilter))).mesh = new Mesh();
 		((MeshFilter)transform.GetComponent(typeof(MeshFilter))).mesh.CombineMeshes(combine);
+		// This object's own renderer was hidden with the sources; it shows the combined mesh.
+		renderer.enabled = true;
 		transform.gameObject.SetActive(true);
 	}
 }

@@ -195,7 +195,7 @@ public class CustomCreator : MonoBehaviour
 		scheduleEditor = PlayerPrefsX.GetStringArray("Custom1");
 		scheduleInfo = PlayerPrefsX.GetStringArray("Custom1Info");
 		season.ShowSchedule("Custom1");
-		if (scheduleInfo.Length > 1)
+		if (scheduleInfo.Length > 0)
 			ShowButtons(true);
 		else
 			ShowButtons(false);
@@ -314,7 +314,7 @@ public class CustomCreator : MonoBehaviour
 		if (Options.race)
 			scheduleEditor[eventNum * 3 + 2] = "Race";
 		else
-			scheduleEditor[eventNum * 3 + 2] = "Freestyle";
+			scheduleEditor[eventNum * 3 + 2] = "FreeStyle";
 		scheduleInfo[eventNum] = Options.currentLevel.ToString();
 		SaveSeason();
 	}
@@ -339,7 +339,7 @@ public class CustomCreator : MonoBehaviour
 		scheduleInfo = new UnityScript.Lang.Array(infoList).ToBuiltin(typeof(string)) as String[];
 		SaveSeason();
 		ShowButtons(true);
-		if (scheduleInfo.Length > 1)
+		if (scheduleInfo.Length > 0)
 			ShowButtons(true);
 		else
 			ShowButtons(false);

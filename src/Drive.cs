@@ -66,7 +66,7 @@ public class Left : MonoBehaviour
         {
             go = isPressed;
             // Letting go starts the coroutine that returns steering to centre.
-            if (!isPressed) StartCoroutine(drive.Center());
+            if (!isPressed) drive.StartCoroutine(drive.Center());
         }
     }
 
@@ -77,7 +77,7 @@ public class Left : MonoBehaviour
         if (!go) return;
 
         go = false;
-        StartCoroutine(drive.Center());
+        drive.StartCoroutine(drive.Center());
     }
 }
 
@@ -92,7 +92,7 @@ public class Right : MonoBehaviour
         if (enabled)
         {
             go = isPressed;
-            if (!isPressed) StartCoroutine(drive.Center());
+            if (!isPressed) drive.StartCoroutine(drive.Center());
         }
     }
 
@@ -103,7 +103,7 @@ public class Right : MonoBehaviour
         if (!go) return;
 
         go = false;
-        StartCoroutine(drive.Center());
+        drive.StartCoroutine(drive.Center());
     }
 }
 

@@ -73,7 +73,7 @@ public class Initializer : MonoBehaviour
 		}
 		else
 		{
-			statusLabel.text = loadingMessages[UnityEngine.Random.Range(0, loadingMessages.Length - 1)];
+			statusLabel.text = loadingMessages[UnityEngine.Random.Range(0, loadingMessages.Length)];
 			yield return download;
 
 		}

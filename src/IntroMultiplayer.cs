@@ -437,6 +437,7 @@ public class IntroMultiplayer : MonoBehaviour
 			return;
 		}
 		if(tag1 == "Invite"){
+			CancelInvoke();
 			GPGMultiplayer.showInvitationInbox();
 			multiplayerMenu.SetActive(false);
 			startMenu.Clear();

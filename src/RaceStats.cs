@@ -22,10 +22,9 @@ public void Update () {
 	if(menu.activeSelf) {
 		gameTime += 1 * Time.deltaTime;
 		dist += Vector3.Distance(myTran.position, lastFrame);
-		// Updated only while counting, so distance moved while the menu is inactive is never
-		// added.
-		lastFrame = myTran.position;
 	}
+	// Updated every frame, so distance moved while the menu is inactive is never added.
+	lastFrame = myTran.position;
 }
 
 public void Save() {

@@ -25,7 +25,10 @@ public class SoundManager : MonoBehaviour {
 		// The pitch value climbs 0.01 per call. At 1.0 it moves to the next clip, up to index 3,
 		// and restarts at 0.5.
 		if(perspectivePitch < 1.0f)
+		{
 			perspectivePitch += 0.01f;
+			audio.pitch = perspectivePitch;
+		}
 		else
 		{
 			if(audioSelection < 3)

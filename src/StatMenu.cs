@@ -60,7 +60,7 @@ public class StatMenu : State
 		// hours are not.
 		float totalTime = PlayerPrefs.GetFloat("totalTime", 0);
 		int hours = (int)Mathf.Floor(totalTime/3600);
-		int min = (int)((totalTime/3600 - hours)*60);
+		int min = (int)((totalTime - hours*3600)/60);
 		object minStr = min >= 10 ? (object)min : "0" + min;
 		int secs = (int)(totalTime - (hours*3600 + min*60));
 		object secStr = secs >= 10 ? (object)secs : "0" + secs;

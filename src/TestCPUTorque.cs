@@ -15,8 +15,9 @@ public class TestCPUTorque : MonoBehaviour
 			print(seasons.progress);
 			yield return null;
 		}
-		// Saves the raw bytes under the persistent data path.
-		File.WriteAllBytes(Application.persistentDataPath + "/SeasonList.txt",seasons.bytes);
+		// Saves the raw bytes under the persistent data path, unless the download failed.
+		if(string.IsNullOrEmpty(seasons.error))
+			File.WriteAllBytes(Application.persistentDataPath + "/SeasonList.txt",seasons.bytes);
 	}
 	
 	public void Update()

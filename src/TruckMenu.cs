@@ -43,6 +43,7 @@ public class TruckMenu : MonoBehaviour
 	{
 		tempTruck = Options.selectedTruck;
 		tempBody = Options.selectedBody;
+		trucks = Options.truckPaint[Options.selectedBody] as Texture[];
 		truckLabel[0].text = "Paint \nApplied";
 		truckLabel[1].text = "Body \nInstalled";
 	}

@@ -31,6 +31,7 @@ public class XmlSeason {
 		{
 			StreamReader txtStream = File.OpenText(Application.persistentDataPath + "/Schedules/" + seasonName + ".xml");
 			stream = new StringReader(txtStream.ReadToEnd());
+			txtStream.Close();
 		}
 		else
 		{

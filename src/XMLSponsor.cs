@@ -31,6 +31,7 @@ public class XMLSponsor {
 		{
 			StreamReader txtStream = File.OpenText(Application.persistentDataPath + "/Sponsors.xml");
 			stream = new StringReader(txtStream.ReadToEnd());	
+			txtStream.Close();
 		}
 		else
 		{

@@ -231,8 +231,6 @@ namespace UnityEngine
         internal static List<GameObject> roots = new List<GameObject>();
         internal static bool building;
         public static Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-        /// <summary>Run once after the scene being built has woken (what a scene's own start-up does).</summary>
-        public static Action afterBuild;
         internal static string pendingLevel;
         public static event Action FrameEnded;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -444,9 +442,6 @@ namespace UnityEngine
             finally { building = false; }
             foreach (var mb in roots.ToList().Where(r => !r.isAsset).SelectMany(r => r.Behaviours()).ToList())
                 if (!mb.awoken) Wake(mb);
-            var after = afterBuild;
-            afterBuild = null;
-            after?.Invoke();
         }
 
         /// <summary>One frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, then Destroy and LoadLevel.</summary>

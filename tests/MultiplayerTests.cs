@@ -30,6 +30,15 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void AnInvitationDuringRoomSetupStopsTheHostsReadyChecks()
+    {
+        var output = new HostRun().Run(Room("p1", "p2", "p3") + "room invite p9; frames 60; show");
+        Assert.Contains("Invitation inbox", output);
+        Assert.DoesNotContain("allReady", output);
+        Assert.Contains("statusLabel: Waiting for players...", output);
+    }
+
+    [Fact]
     public void AsClientItFollowsTheHostAndIgnoresOtherSendersAndMalformedMessages()
     {
         var output = new HostRun().Run(Room("p3", "p1", "p2") + "show; message p2 allReady;True; frames 60; show; message p1 allReady;True; frames 60; "

@@ -14,6 +14,7 @@ public class RaceTests
     {
         var host = Player();
         var output = host.Run(ToRace + "press Accel; frames 2; get \"Truck 1/LFCol\" WheelCollider motorTorque; release Accel; set \"Truck 1/LF\" WheelPos damage 400000; "
+            + "set CPU Transform position 2,0,0; frames 1; get CPU/CPULFCol WheelCollider steerAngle; "
             + Lap("Truck 1") + "frames 305; frames 320; get \"Truck 1/LF\" WheelPos damage; "
             + Lap("Truck 1") + "frames 305; frames 320; " + Lap("Truck 1") + "frames 305; show; send \"Main Camera\" Menu; frames 2; show");
         Assert.Contains("panel: UI Root (2D)/Finish Menu", output);
@@ -21,6 +22,8 @@ public class RaceTests
         Assert.Equal("1", host.Pref("tournamentsWon"));
         Assert.StartsWith("1,1,0", host.Pref("levels"));
         Assert.Contains("WheelCollider.motorTorque = 10.8", output);
+        // 3 units off the line to a waypoint 20 ahead: the CPU steers by the waypoint's distance.
+        Assert.Contains("CPU/CPULFCol WheelCollider.steerAngle = -7.41", output);
         // The damage carries to the next heat, less a tenth of maxDamage.
         Assert.Contains("WheelPos.damage = 300000", output);
         Assert.Contains("scene: Main\nUI Root (2D)/Points: 3", output.Replace("\r", ""));
@@ -85,5 +88,13 @@ public class ControlTests
         Assert.Contains("motorTorque = 10.8", moga);
         Assert.Contains("Camera.enabled = True", moga);
         Assert.Contains("panel: UI Root (2D)/Pause Menu", moga);
+    }
+
+    [Fact]
+    public void TouchSteeringHeldWhenTheRunEndsIsCentred()
+    {
+        var output = new HostRun().Seed("useController i 1").Run(ToRun + "press Left; frames 30; get \"Truck 1/LFCol\" WheelCollider steerAngle; frames 6000; get \"Truck 1/LFCol\" WheelCollider steerAngle");
+        Assert.Contains("steerAngle = -20", output);
+        Assert.Contains("steerAngle = 0", output);
     }
 }

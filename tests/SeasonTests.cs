@@ -24,6 +24,10 @@ public class SeasonTests
         Assert.Equal("1", host.Pref("points"));
         // Back in Main, the running season's next event is raced.
         Assert.StartsWith("Race", output.Split("scene: ").Last());
+        // A season left with one event, after a removal and when loaded, still offers its buttons.
+        host.Run(ToMain + "activate \"Season Editor\"; send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent; send \"Season Editor\" RemoveEvent; "
+            + "send \"Season Editor\" ToCustomMain; send \"Season Editor\" ToSeasonMain; activate \"Season Editor\"; send \"Season Editor\" RemoveEvent; send \"Season Editor\" RemoveTheEvent");
+        Assert.Equal("", host.Pref("Custom1Info"));
     }
 
     [Fact]
