@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Keeps a visible wheel mesh and optional bone aligned with its WheelCollider, adds landing force
@@ -44,7 +41,7 @@ myTran = transform;
 wheelTran = wheelCol.transform;
 // Only the truck whose root is named "Truck 1" gets suspension, grip and break odds from Options;
 // on others breakPercent stays null and Choose would throw if Break ran.
-if (RuntimeServices.EqualityOperator(transform.root.name, "Truck 1"))
+if (transform.root.name == "Truck 1")
 {
 Wheel();
 }
@@ -59,12 +56,9 @@ return;
 }
 // The 270 degree offset lines up the mesh's rest orientation with the collider before steering is
 // added.
-float num = 270f + wheelCol.steerAngle;
 Vector3 e = myTran.localEulerAngles;
-float y;
-e.y = (y = num);
-Vector3 localEulerAngles;
-myTran.localEulerAngles = (localEulerAngles = e);
+e.y = 270f + wheelCol.steerAngle;
+myTran.localEulerAngles = e;
 if (!planet)
 {
 // 6 converts rpm to degrees per second (360 / 60). A broken planetary stops the spin.
@@ -72,9 +66,9 @@ myTran.Rotate(0f, 0f, wheelCol.rpm * 6f * Time.deltaTime);
 }
 if (wheelCol.GetGroundHit(out hit))
 {
-Vector3 vector = hit.point + wheelCol.transform.up * wheelCol.radius;
-myTran.position = new Vector3(wheelTran.position.x, vector.y, wheelTran.position.z);
-if ((bool)bonePos)
+Vector3 centre = hit.point + wheelCol.transform.up * wheelCol.radius;
+myTran.position = new Vector3(wheelTran.position.x, centre.y, wheelTran.position.z);
+if (bonePos)
 {
 bonePos.position = myTran.position;
 }
@@ -84,13 +78,13 @@ if (!grounded)
 {
 if (!broke)
 {
-StartCoroutine_Auto(Check());
+StartCoroutine(Check());
 }
 }
 return;
 }
 myTran.position = wheelCol.transform.position - wheelCol.transform.up * wheelCol.suspensionDistance;
-if ((bool)bonePos)
+if (bonePos)
 {
 bonePos.position = myTran.position;
 }
@@ -115,10 +109,10 @@ grounded = false;
     {
         yield break;
     }
-    bar.fillAmount = damage / (float)maxDamage;
+    bar.fillAmount = damage / maxDamage;
     bar.color = Color.Lerp(Color.green, Color.red, bar.fillAmount);
     // Only damage strictly above maxDamage breaks the wheel; equal is still intact.
-    if (!(damage <= (float)maxDamage))
+    if (damage > maxDamage)
     {
         Break();
     }
@@ -136,8 +130,7 @@ if (Options.useVibrate)
 {
 Handheld.Vibrate();
 }
-int num = Choose(breakPercent);
-switch (num)
+switch (Choose(breakPercent))
 {
 case 0:
 BrokeSpring();
@@ -160,36 +153,31 @@ break;
  /// </summary>
  public virtual  int Choose(int[] prob)
 {
-int num = 0;
-int[] array = prob;
-for (int i = 0; i < array.Length; i++)
+int sum = 0;
+for (int i = 0; i < prob.Length; i++)
 {
-int num2 = array[i];
-num += num2;
+sum += prob[i];
 }
-float num3 = UnityEngine.Random.value * (float)num;
+float roll = UnityEngine.Random.value * sum;
 for (int result = 0; result < prob.Length; result++)
 {
-if (!(num3 > (float)prob[result]))
+if (roll <= prob[result])
 {
 return result;
 }
-num3 -= (float)prob[result];
+roll -= prob[result];
 }
 return prob.Length - 1;
 }
 
  public virtual  void BrokeSpring()
 {
-int num = 0;
 JointSpring suspensionSpring = wheelCol.suspensionSpring;
-float spring;
-suspensionSpring.spring = (spring = num);
-JointSpring suspensionSpring2;
-wheelCol.suspensionSpring = (suspensionSpring2 = suspensionSpring);
+suspensionSpring.spring = 0;
+wheelCol.suspensionSpring = suspensionSpring;
 if (text != null)
 {
-text.Add(RuntimeServices.op_Addition("[FF0000]Broke " + gameObject.name, " Spring[-]"));
+text.Add("[FF0000]Broke " + gameObject.name + " Spring[-]");
 }
 }
 
@@ -201,7 +189,7 @@ wheelCol.brakeTorque = 5f;
 planet = true;
 if (text != null)
 {
-text.Add(RuntimeServices.op_Addition("[FF0000]Broke " + gameObject.name, " Planetary[-]"));
+text.Add("[FF0000]Broke " + gameObject.name + " Planetary[-]");
 }
 }
 
@@ -211,7 +199,7 @@ wheelCol.motorTorque = 0f;
 wheelCol.brakeTorque = 0.01f;
 if (text != null)
 {
-text.Add(RuntimeServices.op_Addition("[FF0000]Broke " + gameObject.name, " Axle[-]"));
+text.Add("[FF0000]Broke " + gameObject.name + " Axle[-]");
 }
 }
 
@@ -226,113 +214,95 @@ text.Add(RuntimeServices.op_Addition("[FF0000]Broke " + gameObject.name, " Axle[
     enabled = false;
     if (text != null)
     {
-        text.Add(RuntimeServices.op_Addition("[FF0000]Broke " + gameObject.name, " Hub[-]"));
+        text.Add("[FF0000]Broke " + gameObject.name + " Hub[-]");
     }
 }
 
  public virtual  void SetupDamage()
 {
-object obj = gameObject.name;
-if (RuntimeServices.EqualityOperator(obj, "LF") || RuntimeServices.EqualityOperator(obj, "RF"))
+if (gameObject.name == "LF" || gameObject.name == "RF")
 {
 // careerModeDamage stores remaining health as 0 to 1, so 0.75 gives a bar starting a quarter full.
-damage = (1f - Options.careerModeDamage[2]) * (float)maxDamage;
+damage = (1f - Options.careerModeDamage[2]) * maxDamage;
 }
 else
 {
-if (RuntimeServices.EqualityOperator(obj, "LR") || RuntimeServices.EqualityOperator(obj, "RR"))
+if (gameObject.name == "LR" || gameObject.name == "RR")
 {
-damage = (1f - Options.careerModeDamage[3]) * (float)maxDamage;
+damage = (1f - Options.careerModeDamage[3]) * maxDamage;
 }
 }
-bar.fillAmount = damage / (float)maxDamage;
+bar.fillAmount = damage / maxDamage;
 // Lowers stiffness toward 0.6 as slot 1 health falls: stiffness 1.2 with health 0.5 gives 1.2 -
 // 0.3 = 0.9.
 float stiffness = wheelCol.forwardFriction.stiffness - Mathf.Lerp(0, wheelCol.forwardFriction.stiffness - 0.6f, 1f - Options.careerModeDamage[1]);
 WheelFrictionCurve forwardFriction = wheelCol.forwardFriction;
-float stiffness2;
-forwardFriction.stiffness = (stiffness2 = stiffness);
-WheelFrictionCurve forwardFriction2;
-wheelCol.forwardFriction = (forwardFriction2 = forwardFriction);
+forwardFriction.stiffness = stiffness;
+wheelCol.forwardFriction = forwardFriction;
 }
 
  public virtual  void Wheel()
 {
-float num3 = default(float);
-if (RuntimeServices.EqualityOperator(gameObject.name, "LF") || RuntimeServices.EqualityOperator(gameObject.name, "RF"))
+float average = 0f;
+if (gameObject.name == "LF" || gameObject.name == "RF")
 {
 breakPercent = new int[4];
-for (int num = 0; num < Options.frontSuspLevel.Length; num++)
+for (int i = 0; i < Options.frontSuspLevel.Length; i++)
 {
-int num2 = Options.frontSuspLevel[num];
 // Higher upgrade levels lower that failure's weight; the base weight falls by 27 per slot, e.g.
 // level 5 in slot 1 gives 108 - 5 - 27 = 76. Arrays longer than 4 overflow breakPercent.
-breakPercent[num] = 108 - num2 - num * 27;
+breakPercent[i] = 108 - Options.frontSuspLevel[i] - i * 27;
 }
-int[] array = Options.frontSuspLevel;
-for (int i = 0; i < array.Length; i++)
+for (int i = 0; i < Options.frontSuspLevel.Length; i++)
 {
-int num4 = array[i];
-num3 += (float)num4;
+average += Options.frontSuspLevel[i];
 }
 // Averages four levels; an average of 12 or more, or a career race with a non-zero chassis, uses
 // the tuned spring, otherwise a fixed 12500.
-num3 *= 0.25f;
-if (num3 >= 12f || (Options.careerRace && Options.selectedChassis != 0))
+average *= 0.25f;
+if (average >= 12f || (Options.careerRace && Options.selectedChassis != 0))
 {
-float num5 = Options.frontStiff * 15000f + 5000f;
 JointSpring suspensionSpring = wheelCol.suspensionSpring;
-float spring;
-suspensionSpring.spring = (spring = num5);
+suspensionSpring.spring = Options.frontStiff * 15000f + 5000f;
 wheelCol.suspensionSpring = suspensionSpring;
 }
 else
 {
-int num6 = 12500;
-JointSpring suspensionSpring2 = wheelCol.suspensionSpring;
-suspensionSpring2.spring = num6;
-wheelCol.suspensionSpring = suspensionSpring2;
+JointSpring suspensionSpring = wheelCol.suspensionSpring;
+suspensionSpring.spring = 12500;
+wheelCol.suspensionSpring = suspensionSpring;
 }
 }
 else
 {
 breakPercent = new int[4];
-for (int num7 = 0; num7 < Options.rearSuspLevel.Length; num7++)
+for (int i = 0; i < Options.rearSuspLevel.Length; i++)
 {
-int num8 = Options.rearSuspLevel[num7];
-breakPercent[num7] = 108 - num8 - num7 * 27;
+breakPercent[i] = 108 - Options.rearSuspLevel[i] - i * 27;
 }
-int[] array2 = Options.rearSuspLevel;
-for (int j = 0; j < array2.Length; j++)
+for (int i = 0; i < Options.rearSuspLevel.Length; i++)
 {
-int num10 = array2[j];
-num3 += (float)num10;
+average += Options.rearSuspLevel[i];
 }
-num3 *= 0.25f;
-if (num3 >= 12f || (Options.careerRace && Options.selectedChassis != 0))
+average *= 0.25f;
+if (average >= 12f || (Options.careerRace && Options.selectedChassis != 0))
 {
-float num11 = Options.rearStiff * 15000f + 5000f;
-JointSpring suspensionSpring3 = wheelCol.suspensionSpring;
-float spring;
-suspensionSpring3.spring = (spring = num11);
-wheelCol.suspensionSpring = suspensionSpring3;
+JointSpring suspensionSpring = wheelCol.suspensionSpring;
+suspensionSpring.spring = Options.rearStiff * 15000f + 5000f;
+wheelCol.suspensionSpring = suspensionSpring;
 }
 else
 {
-int num12 = 12500;
-JointSpring suspensionSpring4 = wheelCol.suspensionSpring;
-suspensionSpring4.spring = num12;
-wheelCol.suspensionSpring = suspensionSpring4;
+JointSpring suspensionSpring = wheelCol.suspensionSpring;
+suspensionSpring.spring = 12500;
+wheelCol.suspensionSpring = suspensionSpring;
 }
 }
 // Average level 0 gives 1,000,000 and 25 gives 2,550,000; the cast truncates.
-maxDamage = (int)Mathf.Lerp(1000000f, 2550000f, num3 / 25f);
-float num13 = Mathf.Lerp(0.8f, 1.5f, (float)Options.tireLevel / 25f);
+maxDamage = (int)Mathf.Lerp(1000000f, 2550000f, average / 25f);
 WheelFrictionCurve forwardFriction = wheelCol.forwardFriction;
-float stiffness;
-forwardFriction.stiffness = (stiffness = num13);
-WheelFrictionCurve forwardFriction2;
-wheelCol.forwardFriction = (forwardFriction2 = forwardFriction);
+forwardFriction.stiffness = Mathf.Lerp(0.8f, 1.5f, Options.tireLevel / 25f);
+wheelCol.forwardFriction = forwardFriction;
 // Carried-over damage applies only in career: in rounds below 5 of a race, or outside races.
 if (Options.careerRace && Options.race && Tournament.round < 5 || (Options.careerRace && !Options.race))
 {
