@@ -1,5 +1,3 @@
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -43,7 +41,7 @@ public class TruckMenu : MonoBehaviour
 	{
 		tempTruck = Options.selectedTruck;
 		tempBody = Options.selectedBody;
-		trucks = Options.truckPaint[Options.selectedBody] as Texture[];
+		trucks = Options.truckPaint[Options.selectedBody];
 		truckLabel[0].text = "Paint \nApplied";
 		truckLabel[1].text = "Body \nInstalled";
 	}
@@ -55,12 +53,12 @@ public class TruckMenu : MonoBehaviour
 	/// </summary>
 	public virtual void OnDisable()
 	{
-		bodies[tempBody].SetActive(value: false);
-		trucks = Options.truckPaint[Options.selectedBody] as Texture[];
-		bodies[Options.selectedBody].SetActive(value: true);
+		bodies[tempBody].SetActive(false);
+		trucks = Options.truckPaint[Options.selectedBody];
+		bodies[Options.selectedBody].SetActive(true);
 		paintJob.SetTexture("_MainTex", trucks[Options.selectedTruck]);
 		rims.color = Options.rimColor;
-		locked.SetActive(value: false);
+		locked.SetActive(false);
 	}
 
 	/// <summary>
@@ -81,12 +79,12 @@ public class TruckMenu : MonoBehaviour
 		}
 		if (!Options.ownedTrucks[Options.selectedBody][tempTruck])
 		{
-			locked.SetActive(value: true);
+			locked.SetActive(true);
 			truckLabel[0].text = "Buy Paint\n100 Points";
 		}
 		else
 		{
-			locked.SetActive(value: false);
+			locked.SetActive(false);
 			if (Options.selectedTruck == tempTruck)
 			{
 				truckLabel[0].text = "Paint \nApplied";
@@ -115,12 +113,12 @@ public class TruckMenu : MonoBehaviour
 		}
 		if (!Options.ownedTrucks[Options.selectedBody][tempTruck])
 		{
-			locked.SetActive(value: true);
+			locked.SetActive(true);
 			truckLabel[0].text = "Buy Paint\n100 Points";
 		}
 		else
 		{
-			locked.SetActive(value: false);
+			locked.SetActive(false);
 			if (Options.selectedTruck == tempTruck)
 			{
 				truckLabel[0].text = "Paint \nApplied";
@@ -147,7 +145,7 @@ public class TruckMenu : MonoBehaviour
 		}
 		else
 		{
-			yield return StartCoroutine_Auto(main.Answer());
+			yield return StartCoroutine(main.Answer());
 			if (main.buy)
 			{
 				if (Options.points >= 100)
@@ -156,13 +154,13 @@ public class TruckMenu : MonoBehaviour
 					main.labels[4].text = Options.points.ToString("f0");
 					Options.selectedTruck = tempTruck;
 					Options.ownedTrucks[Options.selectedBody][tempTruck] = true;
-					locked.SetActive(value: false);
+					locked.SetActive(false);
 					truckLabel[0].text = "Paint \nApplied";
 					Save();
 				}
 				else
 				{
-					main.noPoints.SetActive(value: true);
+					main.noPoints.SetActive(true);
 					ResetBody();
 				}
 			}
@@ -177,30 +175,30 @@ public class TruckMenu : MonoBehaviour
 	{
 		if (tempBody < bodies.Length - 1)
 		{
-			bodies[tempBody].SetActive(value: false);
+			bodies[tempBody].SetActive(false);
 			tempBody++;
-			trucks = Options.truckPaint[tempBody] as Texture[];
+			trucks = Options.truckPaint[tempBody];
 			tempTruck = 0;
 			paintJob.SetTexture("_MainTex", trucks[tempTruck]);
-			bodies[tempBody].SetActive(value: true);
+			bodies[tempBody].SetActive(true);
 		}
 		else
 		{
-			bodies[tempBody].SetActive(value: false);
+			bodies[tempBody].SetActive(false);
 			tempBody = 0;
-			trucks = Options.truckPaint[tempBody] as Texture[];
+			trucks = Options.truckPaint[tempBody];
 			tempTruck = 0;
 			paintJob.SetTexture("_MainTex", trucks[tempTruck]);
-			bodies[tempBody].SetActive(value: true);
+			bodies[tempBody].SetActive(true);
 		}
 		if (!Options.ownedBodies[tempBody])
 		{
 			truckLabel[1].text = "Buy Body\n500 Points";
-			locked.SetActive(value: true);
+			locked.SetActive(true);
 		}
 		else
 		{
-			locked.SetActive(value: false);
+			locked.SetActive(false);
 			if (Options.selectedBody == tempBody)
 			{
 				truckLabel[1].text = "Body \nInstalled";
@@ -220,30 +218,30 @@ public class TruckMenu : MonoBehaviour
 	{
 		if (tempBody > 0)
 		{
-			bodies[tempBody].SetActive(value: false);
+			bodies[tempBody].SetActive(false);
 			tempBody--;
-			trucks = Options.truckPaint[tempBody] as Texture[];
+			trucks = Options.truckPaint[tempBody];
 			tempTruck = 0;
 			paintJob.SetTexture("_MainTex", trucks[tempTruck]);
-			bodies[tempBody].SetActive(value: true);
+			bodies[tempBody].SetActive(true);
 		}
 		else
 		{
-			bodies[tempBody].SetActive(value: false);
+			bodies[tempBody].SetActive(false);
 			tempBody = bodies.Length - 1;
-			trucks = Options.truckPaint[tempBody] as Texture[];
+			trucks = Options.truckPaint[tempBody];
 			tempTruck = 0;
 			paintJob.SetTexture("_MainTex", trucks[tempTruck]);
-			bodies[tempBody].SetActive(value: true);
+			bodies[tempBody].SetActive(true);
 		}
 		if (!Options.ownedBodies[tempBody])
 		{
 			truckLabel[1].text = "Buy Body\n500 Points";
-			locked.SetActive(value: true);
+			locked.SetActive(true);
 		}
 		else
 		{
-			locked.SetActive(value: false);
+			locked.SetActive(false);
 			if (Options.selectedBody == tempBody)
 			{
 				truckLabel[1].text = "Body \nInstalled";
@@ -270,7 +268,7 @@ public class TruckMenu : MonoBehaviour
 		}
 		else
 		{
-			yield return StartCoroutine_Auto(main.Answer());
+			yield return StartCoroutine(main.Answer());
 			if (main.buy)
 			{
 				if (Options.points >= 500)
@@ -281,12 +279,12 @@ public class TruckMenu : MonoBehaviour
 					Options.selectedTruck = tempTruck;
 					truckLabel[1].text = "Body \nInstalled";
 					Options.ownedBodies[tempBody] = true;
-					locked.SetActive(value: false);
+					locked.SetActive(false);
 					Save();
 				}
 				else
 				{
-					main.noPoints.SetActive(value: true);
+					main.noPoints.SetActive(true);
 					ResetBody();
 				}
 			}
@@ -329,31 +327,31 @@ public class TruckMenu : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator ShowOption(GameObject clicked)
 	{
-		string text = ((UnityEngine.Object)clicked).name;
-		if (!(text == "Paint"))
+		string option = clicked.name;
+		if (option != "Paint")
 		{
-			if (!(text == "Body"))
+			if (option != "Body")
 			{
-				if (!(text == "Rims"))
+				if (option != "Rims")
 				{
 					yield break;
 				}
 				if (!optionsMenu[2].activeSelf)
 				{
-					optionsMenu[2].SetActive(value: true);
+					optionsMenu[2].SetActive(true);
 					TweenScale.Begin(optionsMenu[2], 1f, new Vector3(1f, 1f, 1f));
 				}
 				else
 				{
 					TweenScale.Begin(optionsMenu[2], 1f, new Vector3(0f, 1f, 1f));
 					yield return new WaitForSeconds(1.1f);
-					optionsMenu[2].SetActive(value: false);
+					optionsMenu[2].SetActive(false);
 				}
 				if (optionsMenu[1].activeSelf)
 				{
 					TweenScale.Begin(optionsMenu[1], 0.5f, new Vector3(0f, 1f, 1f));
 					yield return new WaitForSeconds(0.6f);
-					optionsMenu[1].SetActive(value: false);
+					optionsMenu[1].SetActive(false);
 					if (Options.selectedBody != tempBody)
 					{
 						ResetBody();
@@ -363,13 +361,13 @@ public class TruckMenu : MonoBehaviour
 				{
 					TweenScale.Begin(optionsMenu[0], 0.5f, new Vector3(0f, 1f, 1f));
 					yield return new WaitForSeconds(0.6f);
-					optionsMenu[0].SetActive(value: false);
+					optionsMenu[0].SetActive(false);
 				}
 				yield break;
 			}
 			if (!optionsMenu[1].activeSelf)
 			{
-				optionsMenu[1].SetActive(value: true);
+				optionsMenu[1].SetActive(true);
 				TweenScale.Begin(optionsMenu[1], 1f, new Vector3(1f, 1f, 1f));
 				truckLabel[1].text = "Body \nInstalled";
 			}
@@ -377,7 +375,7 @@ public class TruckMenu : MonoBehaviour
 			{
 				TweenScale.Begin(optionsMenu[1], 1f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(1.1f);
-				optionsMenu[1].SetActive(value: false);
+				optionsMenu[1].SetActive(false);
 				if (Options.selectedBody != tempBody)
 				{
 					ResetBody();
@@ -387,33 +385,33 @@ public class TruckMenu : MonoBehaviour
 			{
 				TweenScale.Begin(optionsMenu[0], 0.5f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(0.6f);
-				optionsMenu[0].SetActive(value: false);
+				optionsMenu[0].SetActive(false);
 			}
 			if (optionsMenu[2].activeSelf)
 			{
 				TweenScale.Begin(optionsMenu[2], 0.5f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(0.6f);
-				optionsMenu[2].SetActive(value: false);
+				optionsMenu[2].SetActive(false);
 			}
 		}
 		else
 		{
 			if (!optionsMenu[0].activeSelf)
 			{
-				optionsMenu[0].SetActive(value: true);
+				optionsMenu[0].SetActive(true);
 				TweenScale.Begin(optionsMenu[0], 1f, new Vector3(1f, 1f, 1f));
 			}
 			else
 			{
 				TweenScale.Begin(optionsMenu[0], 1f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(1.1f);
-				optionsMenu[0].SetActive(value: false);
+				optionsMenu[0].SetActive(false);
 			}
 			if (optionsMenu[1].activeSelf)
 			{
 				TweenScale.Begin(optionsMenu[1], 0.5f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(0.6f);
-				optionsMenu[1].SetActive(value: false);
+				optionsMenu[1].SetActive(false);
 				if (Options.selectedBody != tempBody)
 				{
 					ResetBody();
@@ -423,7 +421,7 @@ public class TruckMenu : MonoBehaviour
 			{
 				TweenScale.Begin(optionsMenu[2], 0.5f, new Vector3(0f, 1f, 1f));
 				yield return new WaitForSeconds(0.6f);
-				optionsMenu[2].SetActive(value: false);
+				optionsMenu[2].SetActive(false);
 			}
 		}
 	}
@@ -434,20 +432,13 @@ public class TruckMenu : MonoBehaviour
 	/// </summary>
 	public virtual void ResetBody()
 	{
-		bodies[tempBody].SetActive(value: false);
+		bodies[tempBody].SetActive(false);
 		tempTruck = Options.selectedTruck;
 		tempBody = Options.selectedBody;
-		object obj = Options.truckPaint[tempBody];
-		if (!(obj is Texture[]))
-		{
-			// Stored paint lists may not already be Texture[]; the Boo runtime coerces them so the
-			// cast below succeeds.
-			obj = RuntimeServices.Coerce(obj, typeof(Texture[]));
-		}
-		trucks = (Texture[])obj;
-		bodies[Options.selectedBody].SetActive(value: true);
+		trucks = Options.truckPaint[tempBody];
+		bodies[Options.selectedBody].SetActive(true);
 		paintJob.SetTexture("_MainTex", trucks[Options.selectedTruck]);
-		locked.SetActive(value: false);
+		locked.SetActive(false);
 	}
 
 	public virtual void Main()
