@@ -48,7 +48,7 @@ public class GameOptionsMenu : State
 		PlayerPrefsX.SetBool("useSound", checks[1].value);
 		Options.useSound = checks[1].value;
 		// Sound is all or nothing: the global listener volume is set to 0 or 1.
-		AudioListener.volume = (float)((!Options.useSound) ? 0 : 1);
+		AudioListener.volume = (!Options.useSound) ? 0 : 1;
 	}
 
 	public virtual void ConfigureOptions()
@@ -124,8 +124,7 @@ public class GameOptionsMenu : State
 
 	public virtual void OnSubmit()
 	{
-		string inputData = null;
-		inputData = UIInput.current.value;
+		string inputData = UIInput.current.value;
 		inputData = inputData.Trim();
 		// A name that is empty or only spaces is ignored and the previous name is kept.
 		if (!string.IsNullOrEmpty(inputData))
@@ -134,7 +133,7 @@ public class GameOptionsMenu : State
 			PlayerPrefs.SetString("playerName", Options.playerName);
 			if (Options.seasonStarted)
 			{
-				for (int i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)PlayerPrefsX.GetIntArray("careerSeasonPlayerId")); i++)
+				for (int i = 0; i < PlayerPrefsX.GetIntArray("careerSeasonPlayerId").Length; i++)
 				{
 					// Player id 9 marks the player's slot; only that slot's racer name is replaced
 					// so the season list keeps the new name.

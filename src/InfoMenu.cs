@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Boo.Lang.Runtime;
-
 using System.Collections;
 
 [System.Serializable]
@@ -71,16 +69,15 @@ public class InfoMenu : State
 		}
 		else
 		{
-			XmlSeason info = null;
-			info = XmlSeason.Load(PlayerPrefs.GetString("careerSeasonName"));
+			XmlSeason info = XmlSeason.Load(PlayerPrefs.GetString("careerSeasonName"));
 			// Options.seasonRaceNum indexes the season's races, so it must stay below their count
 			// while the season is running.
 			track.text = info.Races[Options.seasonRaceNum].raceName;
 			type.text = info.Races[Options.seasonRaceNum].type;
 			Options.prestige = info.Races[Options.seasonRaceNum].prestige;
-			racePay.text = RuntimeServices.op_Addition("$", (object)info.Races[Options.seasonRaceNum].pay);
+			racePay.text = "$" + info.Races[Options.seasonRaceNum].pay;
 			Options.prize = info.Races[Options.seasonRaceNum].pay;
-			entryFee.text = RuntimeServices.op_Addition("$", info.Races[Options.seasonRaceNum].entryFee.ToString());
+			entryFee.text = "$" + info.Races[Options.seasonRaceNum].entryFee;
 			Options.entryFee = info.Races[Options.seasonRaceNum].entryFee;
 			// Config fields used: 0 stadium, 1 track, 3 race flag, 4 level, 5 and 6 lower opponent
 			// levels, 7 and 8 upper ones; int.Parse, float.Parse and bool.Parse throw on bad text.
@@ -103,7 +100,7 @@ public class InfoMenu : State
 		if (UnityScript.Lang.UnityBuiltins.parseInt(Options.careerModeSponsor[2]) > 0)
 		{
 			sponsorName.text = Options.careerModeSponsor[0];
-			eventPay.text = RuntimeServices.op_Addition("$", Options.careerModeSponsor[1]);
+			eventPay.text = "$" + Options.careerModeSponsor[1];
 			racesLeft.text = Options.careerModeSponsor[2];
 		}
 		else
@@ -124,8 +121,8 @@ public class InfoMenu : State
 		nextLevel.text = level.levels[Options.prestigeLevel].ToString();
 		// Shows progress within the current level, e.g. thresholds 100 and 300 with prestige 200
 		// give 0.5.
-		if (Options.prestigeLevel > 0) prestigeSlider.value = UnityScript.Lang.UnityBuiltins.parseFloat((Options.careerModePrestige - level.levels[Options.prestigeLevel - 1])) / (level.levels[Options.prestigeLevel] - level.levels[Options.prestigeLevel - 1]);
-		else prestigeSlider.value = UnityScript.Lang.UnityBuiltins.parseFloat(Options.careerModePrestige) / level.levels[Options.prestigeLevel];
+		if (Options.prestigeLevel > 0) prestigeSlider.value = (float)(Options.careerModePrestige - level.levels[Options.prestigeLevel - 1]) / (level.levels[Options.prestigeLevel] - level.levels[Options.prestigeLevel - 1]);
+		else prestigeSlider.value = (float)Options.careerModePrestige / level.levels[Options.prestigeLevel];
 	}
 
 	public virtual void SetTruckStatus()

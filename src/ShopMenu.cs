@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -36,7 +35,7 @@ public class ShopMenu : State
 	
 	public virtual void  GetClicked ()
 	{
-		string colliderName = ((UnityEngine.Object)UICamera.lastHit.collider).name;
+		string colliderName = UICamera.lastHit.collider.name;
 		if (colliderName == "CurrentLast") {
 			Options.selectedChassis = LastTruck(Options.selectedChassis);
 			UpdateTruck();
@@ -97,14 +96,12 @@ public class ShopMenu : State
 	
 	public virtual int  Next (int level)
 	{
-		int JSCompMod_Value;
 		// Clamps at 2, the highest upgrade level (race).
 		if (level == 2) {
-			JSCompMod_Value = level;
+			return level;
 		} else {
-			JSCompMod_Value = ++level;
+			return ++level;
 		}
-		return JSCompMod_Value;
 	}
 	
 	public virtual int  NextTruck (int level)
@@ -129,14 +126,12 @@ public class ShopMenu : State
 	
 	public virtual int  Last (int level)
 	{
-		int JSCompMod_Value;
 		// Clamps at 0, the stock level.
 		if (level == 0) {
-			JSCompMod_Value = level;
+			return level;
 		} else {
-			JSCompMod_Value = --level;
+			return --level;
 		}
-		return JSCompMod_Value;
 	}
 	
 	public virtual int  LastTruck (int level)
@@ -181,8 +176,7 @@ public class ShopMenu : State
 			Options.careerModeUpgrades = PlayerPrefsX.GetIntArray("cheetahUpgrades", 0, 4);
 			break;
 		}
-		TruckStats truckUpgrades = null;
-		truckUpgrades = TruckStats.Load();
+		TruckStats truckUpgrades = TruckStats.Load();
 		int[] upgrades = new int[4];
 		for (int i = 0; i < 4; i++) {
 			// The upgrade level (0 stock, 1 performance, 2 race) selects which TruckStats value is
@@ -299,7 +293,7 @@ public class ShopMenu : State
 		Exit();
 		warning.SetActive(true);
 		warningSprite.spriteName = "Normal";
-		string colliderName = ((UnityEngine.Object)UICamera.lastHit.collider).name;
+		string colliderName = UICamera.lastHit.collider.name;
 		if (colliderName == "EngineUpgrade") {
 			StartCoroutine(
 				UpgradeEngine());
@@ -553,11 +547,10 @@ public class ShopMenu : State
 		noMoney.SetActive(true);
 		while (noMoney.activeSelf) yield return null;
 		yield return null;
-		// Index 5 of stateList is expected to be the store state, found together with the "Store"
-		// object.
+		// The store state is entered together with the "Store" object.
 		if (MenuController.yes) {
 			MenuController mc = (MenuController)GetComponent(typeof(MenuController));
-			((MenuController)mc).ChangeState(mc.stateList[5], GameObject.Find("Store"));
+			mc.ChangeState(mc.stateList[(int)MenuState.Store], GameObject.Find("Store"));
 		} else {
 			StartCoroutine(Enter());
 		}

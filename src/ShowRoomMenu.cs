@@ -76,9 +76,8 @@ public class ShowRoomMenu : State
                     if (MenuController.yes)
                     {
                         var mc = GetComponent<MenuController>();
-                        // Index 5 of stateList is used as the store state, together with the
-                        // object named "Store".
-                        mc.ChangeState(mc.stateList[5], GameObject.Find("Store"));
+                        // The store state is entered together with the object named "Store".
+                        mc.ChangeState(mc.stateList[(int)MenuState.Store], GameObject.Find("Store"));
                         yield break;
                     }
                     StartCoroutine(Enter());
@@ -173,7 +172,7 @@ public class ShowRoomMenu : State
                     if (MenuController.yes)
                     {
                         var mc = GetComponent<MenuController>();
-                        mc.ChangeState(mc.stateList[5], GameObject.Find("Store"));
+                        mc.ChangeState(mc.stateList[(int)MenuState.Store], GameObject.Find("Store"));
                         yield break;
                     }
                     StartCoroutine(Enter());
@@ -247,7 +246,7 @@ public class ShowRoomMenu : State
                     if (MenuController.yes)
                     {
                         var mc = GetComponent<MenuController>();
-                        mc.ChangeState(mc.stateList[5], GameObject.Find("Store"));
+                        mc.ChangeState(mc.stateList[(int)MenuState.Store], GameObject.Find("Store"));
                         yield break;
                     }
                     StartCoroutine(Enter());
@@ -360,8 +359,7 @@ public class ShowRoomMenu : State
                 break;
         }
 
-        TruckStats ts = null as TruckStats;
-        ts = TruckStats.Load();
+        TruckStats ts = TruckStats.Load();
 
         int[] selectedLevel = new int[4];
 
@@ -420,7 +418,7 @@ public class ShowRoomMenu : State
     public virtual void GoToStore()
     {
         var mc = GetComponent<MenuController>();
-        mc.ChangeState(mc.stateList[5], GameObject.Find("Store"));
+        mc.ChangeState(mc.stateList[(int)MenuState.Store], GameObject.Find("Store"));
     }
 
     public virtual void Cancel() => StartCoroutine(Enter());
