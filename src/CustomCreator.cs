@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -164,11 +163,10 @@ public class CustomCreator : MonoBehaviour
 	
 	public void LoadTrack(int levelNumber)
 	{
-		var config = new String[0];
 		var configAsset = (TextAsset)Resources.Load("TrackConfig/" + levelNumber);
 		var reader = new StringReader(configAsset.text);
 		var line = reader.ReadLine();
-		config = line.Split(","[0]);
+		var config = line.Split(',');
 		reader.Close();
 		
 		Destroy(trackMenu.currentTrack.gameObject);
@@ -257,8 +255,8 @@ public class CustomCreator : MonoBehaviour
 		else
 			editorList.Add("FreeStyle");
 		infoList.Add(Options.currentLevel.ToString());
-		scheduleEditor = new UnityScript.Lang.Array(editorList).ToBuiltin(typeof(string)) as String[];
-		scheduleInfo = new UnityScript.Lang.Array(infoList).ToBuiltin(typeof(string)) as String[];
+		scheduleEditor = editorList.ToArray();
+		scheduleInfo = infoList.ToArray();
 		if (scheduleInfo.Length == 15)
 		{
 			menus[1].SetActive(false);
@@ -335,8 +333,8 @@ public class CustomCreator : MonoBehaviour
 		editorList.RemoveAt(eventNum * 3);
 		editorList.RemoveAt(eventNum * 3);
 		infoList.RemoveAt(eventNum);
-		scheduleEditor = new UnityScript.Lang.Array(editorList).ToBuiltin(typeof(string)) as String[];
-		scheduleInfo = new UnityScript.Lang.Array(infoList).ToBuiltin(typeof(string)) as String[];
+		scheduleEditor = editorList.ToArray();
+		scheduleInfo = infoList.ToArray();
 		SaveSeason();
 		ShowButtons(true);
 		if (scheduleInfo.Length > 0)

@@ -137,7 +137,7 @@ public class IntroMultiplayer : MonoBehaviour
 	/// </summary>
 	public virtual void  HostMessage ( string senderParticipantId ,   byte[] message  ){
 		var str =  System.Text.Encoding.UTF8.GetString(message);
-		var data = str.Split(";"[0]);
+		var data = str.Split(';');
 		foreach(ClientInfo row in startMenu){
 			if(row.playerId == senderParticipantId){
 				var tag = data[0];
@@ -161,8 +161,8 @@ public class IntroMultiplayer : MonoBehaviour
 	
 	public virtual void  ClientMessage ( string senderParticipantId ,   byte[] message  ){
 		if(senderParticipantId != LiveScore.host)	return;
-		var data1 = System.Text.Encoding.UTF8.GetString(message);
-		var data = data1.Split(";"[0]);
+		var str = System.Text.Encoding.UTF8.GetString(message);
+		var data = str.Split(';');
 		var tag = data[0];
 		if(tag == "allReady"){
 			ready = true;
@@ -398,8 +398,7 @@ public class IntroMultiplayer : MonoBehaviour
 	}
 	
 	public virtual void  MenuState ( string state  ){
-		var tag1 = state;
-		if(tag1 == "WaitForPlayers"){
+		if(state == "WaitForPlayers"){
 			multiplayerMenu.SetActive(false);
 			waitingMenu.SetActive(true);
 			connected.SetActive(false);
@@ -408,20 +407,20 @@ public class IntroMultiplayer : MonoBehaviour
 			statusLabel.text = ("Waiting for players...");
 			return;
 		}
-		if(tag1 == "SelectTrack"){
+		if(state == "SelectTrack"){
 			statusLabel.text = ("Select a Track");
 			notConnected.SetActive(false);
 			trackCam.enabled = true;
 			connected.SetActive(true);
 			return;
 		}
-		if(tag1 == "WaitForStart"){
+		if(state == "WaitForStart"){
 			connected.SetActive(false);
 			trackCam.enabled = false;
 			notConnected.SetActive(true);
 			return;
 		}
-		if(tag1 == "ResetMenu"){
+		if(state == "ResetMenu"){
 			// Stopping every repeating call ends the ready and track loops of a room that has been
 			// left.
 			CancelInvoke();
@@ -436,7 +435,7 @@ public class IntroMultiplayer : MonoBehaviour
 			messages.Clear();
 			return;
 		}
-		if(tag1 == "Invite"){
+		if(state == "Invite"){
 			CancelInvoke();
 			GPGMultiplayer.showInvitationInbox();
 			multiplayerMenu.SetActive(false);

@@ -257,7 +257,7 @@ public class LiveScore: MonoBehaviour
 	public void HostMessage( string senderParticipantId, byte[] message )
 	{
 		string decodedMessage = System.Text.Encoding.UTF8.GetString(message);
-        string[] result = decodedMessage.Split(new char[]{";"[0]});
+        string[] result = decodedMessage.Split(new char[]{';'});
 		if ( result.Length < 2 ) {
 			return;
 		}
@@ -302,7 +302,7 @@ public class LiveScore: MonoBehaviour
 	public void ClientMessage( string senderParticipantId, byte[] message )
 	{
 		string decodedMessage = System.Text.Encoding.UTF8.GetString(message);
-        string[] result = decodedMessage.Split(new char[]{";"[0]});
+        string[] result = decodedMessage.Split(new char[]{';'});
 
 		string type = result[0];
 		if ( type == "startTime" ) {

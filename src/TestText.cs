@@ -25,12 +25,12 @@ public class TestText : MonoBehaviour
 	{
 		
 		
-		var level = (TextAsset)Resources.Load("Custom1"); 
+		var custom = (TextAsset)Resources.Load("Custom1"); 
 		
-		reader = new StringReader(level.text);
+		reader = new StringReader(custom.text);
 		var tempText = reader.ReadToEnd();
 		// Splits on newline only; any carriage returns stay at the line ends.
-		levelInfo = tempText.Split("\n"[0]);
+		levelInfo = tempText.Split('\n');
 
 		for(int i = 0;i<levelInfo.Length;i++)
 		{
