@@ -33,10 +33,10 @@ public class Camper : MonoBehaviour
         Destroy(collider);
         // Each child must carry a Rigidbody and a CamperParts component, or this loop throws
         // partway through.
-        for (var num = 0; (num < transform.childCount); num++)
+        for (var i = 0; i < transform.childCount; i++)
         {
-            transform.GetChild(num).rigidbody.isKinematic = false;
-            transform.GetChild(num).GetComponent<CamperParts>().enabled = true;
+            transform.GetChild(i).rigidbody.isKinematic = false;
+            transform.GetChild(i).GetComponent<CamperParts>().enabled = true;
         }
         
         // Detaching after the loop keeps the child indices stable while they are being changed.

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -93,11 +92,9 @@ public class Initializer : MonoBehaviour
 			Directory.CreateDirectory(Application.persistentDataPath + "/Schedules");
 		var scheduleDownload = default(WWW);
 		var index = 0;
-		var files = scheduleFiles;
-		var fileCount = files.Length;
-		while (index < fileCount)
+		while (index < scheduleFiles.Length)
 		{
-			scheduleDownload = new WWW("http://www.truckdata.example/MTM/Schedules/" + files[index]);
+			scheduleDownload = new WWW("http://www.truckdata.example/MTM/Schedules/" + scheduleFiles[index]);
 			while (!scheduleDownload.isDone)
 			{
 				progressBar.value = scheduleDownload.progress;
@@ -105,7 +102,7 @@ public class Initializer : MonoBehaviour
 			}
 			progressBar.value = scheduleDownload.progress;
 			if (scheduleDownload.bytes.Length > 0)
-				System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Schedules/" + files[index], scheduleDownload.bytes);
+				System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Schedules/" + scheduleFiles[index], scheduleDownload.bytes);
 			index++;
 		}
 		while (fadeTexture.GetComponents(typeof(TweenAlpha)).Length > 1)

@@ -99,7 +99,7 @@ public class IntroScreen : MonoBehaviour
 	}
 	
 	public virtual void  RemoveTween (){
-		Destroy(qdLogo.transform.Find("Texture").GetComponent(typeof(TweenAlpha)) as TweenAlpha);
+		Destroy(qdLogo.transform.Find("Texture").GetComponent(typeof(TweenAlpha)));
 	}
 	
 	public virtual void  FinishedTween (){

@@ -164,11 +164,9 @@ public class SponsorMenu : State
 			
 			acceptButton.SetActive(false);
 			
-			bool[] goals = new bool[3];
-			
 			// Always yields three entries, defaulting to false, so the three checkboxes can be
 			// indexed directly.
-			goals = PlayerPrefsX.GetBoolArray("completedGoals", false, 3);
+			bool[] goals = PlayerPrefsX.GetBoolArray("completedGoals", false, 3);
 			
 			checkOne.value = goals[0];
 			checkTwo.value = goals[1];

@@ -61,9 +61,9 @@ public class StatMenu : State
 		float totalTime = PlayerPrefs.GetFloat("totalTime", 0);
 		int hours = (int)Mathf.Floor(totalTime/3600);
 		int min = (int)((totalTime - hours*3600)/60);
-		object minStr = min >= 10 ? (object)min : "0" + min;
+		string minStr = min >= 10 ? min.ToString() : "0" + min;
 		int secs = (int)(totalTime - (hours*3600 + min*60));
-		object secStr = secs >= 10 ? (object)secs : "0" + secs;
+		string secStr = secs >= 10 ? secs.ToString() : "0" + secs;
 		
 		timePlayed.text = hours + ":" + minStr + ":" + secStr;
 		

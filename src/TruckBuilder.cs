@@ -51,18 +51,17 @@ public class TruckBuilder : MonoBehaviour {
 
 	public void Reset()
 	{
-		GameObject truck = null;
-		truck = GameObject.Find("Truck 1");
+		GameObject truck = GameObject.Find("Truck 1");
 		// Resets only when the truck is nearly stopped, at 1 m/s or less.
 		if (truck.rigidbody.velocity.magnitude > 1)
 			return;
 		truck.transform.position = GameObject.Find("Spawn").transform.position;
 		truck.transform.rotation = GameObject.Find("Spawn").transform.rotation;
-		Scoring rc = (Scoring)truck.GetComponent(typeof(Scoring));
+		Scoring scoring = (Scoring)truck.GetComponent(typeof(Scoring));
 		// The penalty comes off timeLeft, shown to the player as points.
-		rc.timeLeft -= 5;
-		rc.Text("[FF0000]Reset Truck -5 points[-]");
-   		rc.ScoreEst();
+		scoring.timeLeft -= 5;
+		scoring.Text("[FF0000]Reset Truck -5 points[-]");
+   		scoring.ScoreEst();
 	}
 
 	public void PauseMulti()

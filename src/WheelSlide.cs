@@ -16,7 +16,6 @@ bar = (UISlider)GetComponent(typeof(UISlider));
  public virtual  void FixedUpdate()
 {
 WheelHit hit;
-hit = default(WheelHit);
 whlCol.GetGroundHit(out hit);
 // Shows slip as a fraction of the asymptote slip, so 1 means the tyre has reached its sliding
 // limit; higher values are left to the slider. With no ground hit, the default hit gives 0.
