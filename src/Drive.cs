@@ -66,9 +66,8 @@ public class Drive : MonoBehaviour {
 	{
 		Engine();	
 		pause = (TruckBuilder)GetComponent(typeof(TruckBuilder));
-		// A value of -1 is SleepTimeout.NeverSleep, which keeps the screen on during tilt play,
-		// when no touches happen.
-		Screen.sleepTimeout = -1;
+		// NeverSleep keeps the screen on during tilt play, when no touches happen.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		if (!Options.race && Options.careerRace)
 			engineDamage = Options.careerModeDamage[0];
 		if (Options.careerRace)
