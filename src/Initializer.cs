@@ -90,11 +90,10 @@ public class Initializer : MonoBehaviour
 		var scheduleFiles = new String[]{"Short1.xml", "EasternTiger.xml", "WesternTiger.xml", "USTigerTour.xml", "LionUS.xml", "LionNA.xml", "LionEurope.xml", "LionUSEurope.xml", "CheetahNA.xml", "CheetahSA.xml", "CheetahEurope.xml", "CheetahAsia.xml", "CheetahWorld1.xml", "CheetahWorld2.xml"};
 		if (!Directory.Exists(Application.persistentDataPath + "/Schedules"))
 			Directory.CreateDirectory(Application.persistentDataPath + "/Schedules");
-		var scheduleDownload = default(WWW);
 		var index = 0;
 		while (index < scheduleFiles.Length)
 		{
-			scheduleDownload = new WWW("http://www.truckdata.example/MTM/Schedules/" + scheduleFiles[index]);
+			var scheduleDownload = new WWW("http://www.truckdata.example/MTM/Schedules/" + scheduleFiles[index]);
 			while (!scheduleDownload.isDone)
 			{
 				progressBar.value = scheduleDownload.progress;

@@ -249,7 +249,7 @@ public void SetSensitivity () {
 public void GPlusShare()
 {
 	string levelType = null;
-	int levelNum = default(int);
+	int levelNum = 0;
 	// Level indices 0 to 9 are Amateur 1 to 10, 10 to 24 are Semi-Pro 1 to 15, and 25 onward are
 	// Pro 1 and up.
 	if(Options.currentLevel <= 9)
