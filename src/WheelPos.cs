@@ -99,7 +99,7 @@ grounded = false;
 {
     grounded = true;
     float force = hit.force;
-    while (!(force > hit.force))
+    while (force <= hit.force)
     {
         force = hit.force;
         yield return null;
